@@ -1,0 +1,175 @@
+namespace BeldeVia
+{
+	using BeldeVia.Deploy;
+	using System.Collections.Generic;
+	using UnityEngine;
+
+	public class ItemDailyCopyLevelInfoOfEquip : WindowItem
+	{
+		#region UI变量
+		private UISprite mSpriteLevelBg;
+		private UIGrid mGridDropItemGroup;
+		private UITexture mTextureLock;
+		private UISprite mSpriteUnlockState;
+		private UILabel mLabelLockDesc;
+		#endregion
+
+		#region 逻辑变量
+		private string mFormatLockDesc = "达到等级{0}解锁";
+
+		private List<ItemDailyCopyOfEquip> mEquipItemList;
+
+		private BeldeVia.Deploy.EquipCopy mData;
+		#endregion
+
+		private int mIdx;
+
+		public ItemDailyCopyLevelInfoOfEquip(int idx, BeldeVia.Deploy.EquipCopy data, WindowBase owner, GameObject parent, string rename)
+			: base(owner, parent, rename)
+		{
+			mIdx = idx;
+			mData = data;
+
+			RegisterControl();
+			RegisterMsg();
+			DataBinding();
+		}
+
+
+		#region 重要方法
+		public int Idx
+		{
+			get { return mIdx; }
+			set { mIdx = value; }
+		}
+
+		public BeldeVia.Deploy.EquipCopy Data
+		{
+			get { return mData; }
+			set { mData = value; }
+		}
+
+		public override string PrefabName
+		{
+			get
+			{
+				return "ItemDailyCopyLevelInfoOfEquip";
+			}
+		}
+
+		private void RegisterMsg()
+		{
+			Singleton<MsgManager>.Instance.Register("UI_ShowEquipCopyPoint", OnMessage);
+			Singleton<MsgManager>.Instance.Register("UI_HideDailyCopyPoint", OnMessage);
+		}
+
+		private void UnRegisterMsg()
+		{
+			Singleton<MsgManager>.Instance.Unregister("UI_ShowEquipCopyPoint", OnMessage);
+			Singleton<MsgManager>.Instance.Unregister("UI_HideDailyCopyPoint", OnMessage);
+		}
+
+		private void OnMessage(Message msg)
+		{
+			switch (msg.Name)
+			{
+				case "UI_ShowEquipCopyPoint":
+					{
+						uint id = (uint)msg.GetArg("ID");
+						if (id.Equals(mData.ID))
+						{
+							mSpriteUnlockState.gameObject.SetActive(true);
+						}
+					}
+					break;
+				case "UI_HideDailyCopyPoint":
+					{
+						mSpriteUnlockState.gameObject.SetActive(false);
+					}
+					break;
+				default:
+					break;
+			}
+		}
+
+		private void DataBinding()
+		{
+			mEquipItemList = new List<ItemDailyCopyOfEquip>();
+			using (List<uint>.Enumerator enumerator = mData.DropItemList.GetEnumerator())
+			{
+				while (enumerator.MoveNext())
+				{
+					ItemDailyCopyOfEquip item = new ItemDailyCopyOfEquip(null, this, mGridDropItemGroup.gameObject, null);
+					item.InitGoods(enumerator.Current);
+					item.EnanleThis(true);
+					mEquipItemList.Add(item);
+				}
+			}
+
+			mSpriteLevelBg.spriteName = mData.BgImage;
+		}
+
+		private void RegisterControl()
+		{
+			mSpriteUnlockState = Sprite("Sprite_UnlockState");
+			mSpriteLevelBg = Sprite("Sprite_LevelBg");
+			mGridDropItemGroup = Grid("Grid_DropItemGroup");
+
+			mTextureLock = GetUITexture("Texture_Lock");
+
+			mLabelLockDesc = Label("Label_LockDesc");
+		}
+
+		protected override void OnDestroy()
+		{
+			UnRegisterMsg();
+
+			base.OnDestroy();
+			ReleaseAll();
+		}
+
+		private void ReleaseAll()
+		{
+			using (List<ItemDailyCopyOfEquip>.Enumerator enumerator = mEquipItemList.GetEnumerator())
+			{
+				while (enumerator.MoveNext())
+				{
+					enumerator.Current.Destroy();
+				}
+			}
+		}
+		#endregion
+
+		#region 重要方法 刷新数据
+		public void RefreshData()
+		{
+			BindingDynamicData();
+		}
+
+		private void BindingDynamicData()
+		{
+			if (Singleton<GameDataManager>.Instance.Player.CurrentLevel >= mData.UnLockCondition)
+			{
+				mTextureLock.gameObject.SetActive(false);
+			}
+			else
+			{
+				mTextureLock.gameObject.SetActive(true);
+				mLabelLockDesc.text = string.Format(Localization.Get("1250014"), mData.UnLockCondition);
+			}
+
+			mSpriteUnlockState.gameObject.SetActive(Singleton<GameDataManager>.Instance.EquipCopyUnLockStateDir[mData.ID].Equals(1));
+		}
+		#endregion
+
+		#region 重要方法 扩展方法
+		public bool IsUnlock
+		{
+			get
+			{
+				if (Singleton<GameDataManager>.Instance.Player.CurrentLevel >= mData.UnLockCondition) return false; else return true;
+			}
+		}
+		#endregion
+	}
+}

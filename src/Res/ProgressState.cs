@@ -1,0 +1,14 @@
+namespace Res
+{
+    using UnityEngine;
+
+    public enum ProgressState
+    {
+        Init,
+        Load,
+        Download,
+        Copy,
+        Decode,
+        Done
+    }
+}

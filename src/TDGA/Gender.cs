@@ -1,0 +1,12 @@
+using UnityEngine;
+using LitJson;
+
+namespace TDGA
+{
+   public enum Gender
+    {
+        UNKNOW,
+        MALE,
+        FEMALE,
+    }
+}

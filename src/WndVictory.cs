@@ -1,0 +1,29 @@
+using UnityEngine;
+namespace BeldeVia
+{
+    public class WndVictory : BaseWndVictory<WndVictory>
+    {
+        public WndVictory() { }
+
+        /// <summary>
+        /// 预设名称，必须打开窗口前赋值，并与窗口名称一致
+        /// </summary>
+        public override string PrefabName
+        {
+            get
+            {
+                return "WndVictory";
+            }
+        }
+
+        protected override bool OnOpen()
+        {
+            return base.OnOpen();
+        }
+
+        protected override bool OnClose()
+        {
+            return base.OnClose();
+        }
+    }
+}

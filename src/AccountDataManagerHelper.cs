@@ -1284,14 +1284,14 @@ namespace BeldeVia
             account.num_boss = PlayerPrefs.GetInt("KilledBossNum", 0);
             account.num_death = PlayerPrefs.GetInt("DeadTimes", 0);
             account.max_damage = PlayerPrefs.GetInt("MaxHurtValue", 0);
-            week_sign item = new week_sign();
-            item.sign_date = PlayerPrefs.GetString("SignDate", "2/5/1924");
-            item.sign_index = PlayerPrefs.GetInt("SignIndex", 0);
+            week_sign sign = new week_sign();
+            sign.sign_date = PlayerPrefs.GetString("SignDate", "2/5/1924");
+            sign.sign_index = PlayerPrefs.GetInt("SignIndex", 0);
             for (int i = 0; i < 7; i++)
             {
-                item.sign_state.Add(PlayerPrefs.GetInt("WeekSign_" + i, 0));
+                sign.sign_state.Add(PlayerPrefs.GetInt("WeekSign_" + i, 0));
             }
-            account.sign = item;
+            account.sign = sign;
             data.account = account;
 
             // achieve

@@ -125,6 +125,16 @@ namespace BeldeVia
             set { uniqueID = value; }
         }
 
+        public string ResID
+        {
+            get { return resID; }
+        }
+
+        public DataType ItemType
+        {
+            get { return DataType.Equipmnet; }
+        }
+
         public int Amount
         {
             get

@@ -5,7 +5,6 @@ using System.Text;
 using UnityEngine;
 
 using BeldeVia.Deploy;
-using BeldeVia.Handbook;
 
 namespace BeldeVia
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BeldeVia;
 using BeldeVia.Deploy;
 using BeldeVia.Data;
-using Tapjoy;
 
 namespace BeldeVia
 {

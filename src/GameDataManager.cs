@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using BeldeVia.Deploy;
 using BeldeVia;
-using Config;
 using LitJson;
-using JaldeLio;
 namespace BeldeVia
 {
     public sealed partial class GameDataManager : Singleton<GameDataManager>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using BeldeVia.Deploy;
-using NS_LitJson;
 using PB;
 
 namespace BeldeVia

@@ -104,7 +104,7 @@ namespace BeldeVia
             }
         }
 
-        public ItemBeEquip(WindowBase Owner, GameObject parent, string rename)
+        public ItemBeEquip(WindowBase Owner, GameObject parent, string rename = null)
             : base(Owner, parent, rename)
         {
             mEquipID = Label("Label_EquipID");

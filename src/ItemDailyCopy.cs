@@ -32,7 +32,7 @@ namespace BeldeVia
         private string mFormatChallengeTimes = "剩余次数{0}/{1}";
         private string mFormatLevelUnLockTips = "通关{0}-{1}解锁";
         private bool modeIsUnLock = true;
-        public ItemDailyCopy(DailyCopy data, WindowBase owner, GameObject parent, string rename)
+        public ItemDailyCopy(DailyCopy data, WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
             this.data = data;

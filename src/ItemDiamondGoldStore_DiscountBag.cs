@@ -11,7 +11,7 @@ namespace BeldeVia
         private UISprite mSpritePoint;
         private bool mIsNewLock;
 
-        public ItemDiamondGoldStore_DiscountBag(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename) : base(data, owner, parent, rename)
+        public ItemDiamondGoldStore_DiscountBag(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename = null) : base(data, owner, parent, rename)
         {
 
         }

@@ -11,7 +11,7 @@ namespace BeldeVia
         private UILabel mLabelGoodsDisocuntCardOverdue;
         private UILabel mLabelGoodsRewardVipScore;
 
-        public ItemDiamondGoldStore_DiscountCard(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename) : base(data, owner, parent, rename)
+        public ItemDiamondGoldStore_DiscountCard(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename = null) : base(data, owner, parent, rename)
         {
         }
 

@@ -26,7 +26,7 @@ namespace BeldeVia
         private List<string> mRewardUniqueList;
         private bool mIsNewLock;
 
-        public ItemDiamondGoldStore_LuckdrawBag(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename) : base(data, owner, parent, rename)
+        public ItemDiamondGoldStore_LuckdrawBag(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename = null) : base(data, owner, parent, rename)
         {
             discountBag = DataContainer<uint, DiscountBag>.Instance[data.DiscountBagId]; 
             mShowRewardGoodsList = discountBag.LuckdrawBagShowList;

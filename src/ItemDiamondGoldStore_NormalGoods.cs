@@ -19,7 +19,7 @@ namespace BeldeVia
         private UILabel mLabelRemindTime;
         private UIButton mButtonPlayVideo;
 
-        public ItemDiamondGoldStore_NormalGoods(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename) : base(data, owner, parent, rename)
+        public ItemDiamondGoldStore_NormalGoods(GoldDiamondStore data, WindowBase owner, GameObject parent, string rename = null) : base(data, owner, parent, rename)
         {
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BeldeVia.Deploy;
-using LMessage;
 
 namespace BeldeVia
 {
@@ -28,7 +27,7 @@ namespace BeldeVia
             get { return mHaveCompleteSuit; }
         }
         public ItemEquipSuitHandbook(KeyValuePair<Suit, List<Equipment>> suitinfo,
-            WindowBase owner, GameObject parent, string rename)
+            WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
             RigisterControl();

@@ -1,4 +1,4 @@
-using BeldeVia.PB;
+using PB;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,7 +19,7 @@ namespace BeldeVia
         private UISprite mSpriteReset;
         private UISprite mSpriteSale;
 
-        private BeldeVia.PB.item_time_pay paydate;
+        private PB.item_time_pay paydate;
         List<ItemGoods> goodsList = new List<ItemGoods>();
         List<Item_Weapon>  WeaponitemList = new List<Item_Weapon>();
         public ItemLimitTimeBuy(WindowBase owner, GameObject parent, string rename)
@@ -35,7 +35,7 @@ namespace BeldeVia
             mSpriteSale = Sprite("Sprite_Sale");
             mSpriteReset.gameObject.SetActive(false);
         }
-        public void SetPayData(BeldeVia.PB.item_time_pay data)
+        public void SetPayData(PB.item_time_pay data)
         {           
             paydate = data;
             mLabelGiftname.text = Localization.Get(data.name);

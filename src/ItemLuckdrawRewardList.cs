@@ -15,7 +15,7 @@ namespace BeldeVia
         private UISprite[] mGoodsIcon_Normals;
         private UITexture[] mGoodsUniques;
         private List<DropMsg> mDropMsgs;
-        public ItemLuckdrawRewardList(WindowBase owner,GameObject parent,string rename)
+        public ItemLuckdrawRewardList(WindowBase owner,GameObject parent,string rename = null)
             :base(owner,parent,rename)
         {
             RegisterControl();

@@ -7,7 +7,7 @@ namespace BeldeVia
 {
     public class ItemMonsterHandbook : WindowItem
     {
-        public ItemMonsterHandbook(List<string> itemidlist, List<bool> itemlocklist, WindowBase owner, GameObject parent, string rename)
+        public ItemMonsterHandbook(List<string> itemidlist, List<bool> itemlocklist, WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
             this.mItemIdList = itemidlist;
@@ -57,7 +57,7 @@ namespace BeldeVia
         private void PrepareMonsterModel(int idx)
         {
             string id = mItemIdList[idx];
-            Monster.MonsterProperty monsterProperty = Singleton<PropertyManager>.Instance.GetMonsterProperty(id);
+            MonsterProperty monsterProperty = Singleton<PropertyManager>.Instance.GetMonsterProperty(id);
             string modelRes = monsterProperty.Prefab;
             ObjectPool pool = Singleton<ObjectPoolManager>.Instance.GetPool(modelRes);
             Action<GameObject> loadCompleted = (obj) =>

@@ -1,4 +1,4 @@
-using BeldeVia.PB;
+using PB;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,9 +14,9 @@ namespace BeldeVia
         private UITable mTabelItems;
         private UISprite mSpriteGet;
 
-        private BeldeVia.PB.item_pay paydate;
+        private PB.item_pay paydate;
         List<ItemGoods> goodsList = new List<ItemGoods>();
-        public ItemPayGift(WindowBase owner, GameObject parent, string rename)
+        public ItemPayGift(WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
             mLabelGet = Label("Label_Get");
@@ -25,7 +25,7 @@ namespace BeldeVia
             mSpriteGet = Sprite("Sprite_Get");
         }
         private bool ScoreEnough;
-        public void SetPayData(BeldeVia.PB.item_pay data)
+        public void SetPayData(PB.item_pay data)
         {
             ScoreEnough = Window<WndActivityPayGift>.Instance.Score >= data.money;
             paydate = data;

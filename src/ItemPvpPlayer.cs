@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PB;
-using BeldeVia.UI;
 using BeldeVia.Deploy;
 namespace BeldeVia
 {

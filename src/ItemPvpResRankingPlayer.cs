@@ -1,5 +1,4 @@
 using PB;
-using BeldeVia.UI;
 using BeldeVia.Deploy;
 namespace BeldeVia
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using BeldeVia.Deploy;
 using UnityEngine;
-using BeldeVia.Sql;
-using LMessage;
 
 namespace BeldeVia
 {
@@ -19,7 +17,7 @@ namespace BeldeVia
         private Transform mCacheList;
         private Stack<ItemItemSweepResult> mItemItemSweepResultCacheStack = new Stack<ItemItemSweepResult>();
         private List<ItemItemSweepResult> mUseItemItemSweepResultList = new List<ItemItemSweepResult>();
-        public ItemSweepResult(WindowBase owner, GameObject parent, string rename)
+        public ItemSweepResult(WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
             RegisterControl();

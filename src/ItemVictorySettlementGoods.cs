@@ -13,7 +13,7 @@ namespace BeldeVia
 
         private string mFormatItemAmount = "x{0}";
 
-        public ItemVictorySettlementGoods(ITEM_MAP data, WindowBase owner, GameObject parent, string rename)
+        public ItemVictorySettlementGoods(ITEM_MAP data, WindowBase owner, GameObject parent, string rename = null)
             : base(data, owner, parent, rename)
         {            
             mSprite_Subscript = Sprite("Sprite_Subscript");

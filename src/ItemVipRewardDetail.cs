@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BeldeVia.Deploy;
 using UnityEngine;
-using LMessage;
 namespace BeldeVia
 {
     public class ItemVipRewardDetail : WindowItem
@@ -20,7 +19,7 @@ namespace BeldeVia
         private VipConfig data;        
         private int mIdx;
         private int mOffsetScore;
-        public ItemVipRewardDetail(int idx,VipConfig data,WindowBase owner, GameObject parent, string rename)
+        public ItemVipRewardDetail(int idx,VipConfig data,WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
             mIdx = idx;

@@ -6,7 +6,7 @@ namespace BeldeVia
     {
         private UISprite mSpriteIcon;
         private UILabel mLabelDesc;
-        public ItemVipRewardDetailAddtion(WindowBase owner, GameObject parent, string rename)
+        public ItemVipRewardDetailAddtion(WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
             RegisterControl();

@@ -1,7 +1,5 @@
 using UnityEngine;
 using BeldeVia.Deploy;
-using BeldeVia.Sql;
-using LMessage;
 
 namespace BeldeVia
 {

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using BeldeVia.Deploy;
-using BeldeVia.UI;
 using BeldeVia.Data;
 using BeldeVia.Common;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using BeldeVia.Timer;
 using LitJson;
-using Ilibrary.Data;
+using Action = BeldeVia.Common.Action;
 
 namespace BeldeVia
 {
@@ -681,7 +680,11 @@ namespace BeldeVia
                 WndCombat.Instance.InitLevelTime();
                 WndCombat.Instance.InitDropNum();
                 if (!mLevelType.Equals(ELevelType.ELT_Teach))
+                {
                     Window<WndReady>.Instance.SetDelayTime(mCurGameResultProperty.DelayTime);
+                    Window<WndDialogue>.Instance.SetDialogueInfo(new List<DialogueInfo>());
+                    Window<WndDialogue>.Instance.ShowDialogue(true);
+                }
             }
         }
 

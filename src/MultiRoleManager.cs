@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BeldeVia.Data.Global;
 using BeldeVia.Deploy;
 namespace BeldeVia
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using BeldeVia.Deploy;
-using UIFramework;
 using UnityEngine;
 
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using PB;
 using BeldeVia.Deploy;
+using Action = BeldeVia.Common.Action;
 
 namespace BeldeVia
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BeldeVia.Data.Global;
 using BeldeVia.Deploy;
 namespace BeldeVia
 {

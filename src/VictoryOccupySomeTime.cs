@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using BeldeVia.Data.Global;
 using BeldeVia.Deploy;
 
 namespace BeldeVia

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using BeldeVia.Data.Global;
 using BeldeVia.Deploy;
 
 namespace BeldeVia

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Common.Tools;
 using PB;
 
 namespace BeldeVia

@@ -2,7 +2,6 @@ using BeldeVia.Deploy;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BeldeVia.Attribute;
 using BeldeVia.Data;
 
 namespace BeldeVia

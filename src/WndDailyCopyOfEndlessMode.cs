@@ -1,6 +1,5 @@
 using BeldeVia.Deploy;
 using UnityEngine;
-using BeldeVia.Attribute;
 
 namespace BeldeVia
 {

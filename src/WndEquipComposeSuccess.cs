@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using System.Collections.Generic;
-using UnityEngine.SocialPlatforms.Impl;
-using UnityEngine.SocialPlatforms.GameCenter;
 using LitJson;
-using UnityEngine.EventSystems;
 
 namespace BeldeVia
 {

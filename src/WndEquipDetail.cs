@@ -425,7 +425,7 @@ namespace BeldeVia
         mLabel_Suitname.gameObject.SetActive(true);
         mLabel_level.gameObject.SetActive(true);
 
-        Data.Equipment equip = DataContainer<string, Data.Equipment>.Instance[itemmap.BagItemResID];
+        Deploy.Equipment equip = DataContainer<string, Deploy.Equipment>.Instance[itemmap.BagItemResID];
         InitPanel(equip.ID, equip.LevelGrowthIndex, clickPos, objSize, amount, showsaleprice);
       }
       else
@@ -451,7 +451,7 @@ namespace BeldeVia
       mSprite_saleType.spriteName = goldSpriteName;
       mSprite_levelupType.spriteName = goldSpriteName;
 
-      Data.Equipment equip = DataContainer<string, Data.Equipment>.Instance[equipResId];
+      Deploy.Equipment equip = DataContainer<string, Deploy.Equipment>.Instance[equipResId];
 
       mSprite_icon.spriteName = equip.BagIcon;
       if (WndEquipment.Instance.CurSelItem.Entity.CurrentLevel < equip.EquipLevel)
@@ -469,16 +469,16 @@ namespace BeldeVia
       mLabel_name.text = Localization.Get(equip.Name);
       if (equip.SuitId != string.Empty)
       {
-        mLabel_Suitname.text = Localization.Get(DataContainer<string, Data.Suit>.Instance[equip.SuitId].Name);
+        mLabel_Suitname.text = Localization.Get(DataContainer<string, Deploy.Suit>.Instance[equip.SuitId].Name);
       }
       else
       {
 
         mLabel_Suitname.text = string.Empty;
       }
-      Data.Equipment_Groth_Lv lvData = DataContainer<uint, Data.Equipment_Groth_Lv>.Instance[lvId];
+      Deploy.Equipment_Groth_Lv lvData = DataContainer<uint, Deploy.Equipment_Groth_Lv>.Instance[lvId];
       //显示升级花销
-      mLabel_levelupCost.text = equip.MaxLevel - lvData.Level > 0 ? DataContainer<uint, Data.Equipment_Groth_Lv>.Instance[lvId + 1].Gold + string.Empty : Localization.Get("1120003");
+      mLabel_levelupCost.text = equip.MaxLevel - lvData.Level > 0 ? DataContainer<uint, Deploy.Equipment_Groth_Lv>.Instance[lvId + 1].Gold + string.Empty : Localization.Get("1120003");
 
       //品质星级等级坑位背包个数
       mSprite_quality.spriteName = WndLuckDraw.GetQualitySpriteName(equip);
@@ -489,7 +489,7 @@ namespace BeldeVia
 
       foreach (string buffid in lvData.BuffList)
       {
-        var bbuff = DataContainer<string, Data.BUFF>.Instance[buffid];
+        var bbuff = DataContainer<string, Deploy.BUFF>.Instance[buffid];
         if (mLabel_buffinfo.text == string.Empty)
         {
           mLabel_buffinfo.text += Localization.Get(bbuff.Name);
@@ -558,7 +558,7 @@ namespace BeldeVia
       //显示已经穿戴上的装备boff信息
       foreach (string buffid in ed.BuffList)
       {
-        var bbuff = DataContainer<string, Data.BUFF>.Instance[buffid];
+        var bbuff = DataContainer<string, Deploy.BUFF>.Instance[buffid];
         if (mLabel_buffinfoed.text == string.Empty)
         {
           mLabel_buffinfoed.text += Localization.Get(bbuff.Name);
@@ -579,7 +579,7 @@ namespace BeldeVia
     {
       if (Suitid == null || Suitid.Equals(string.Empty) || Suitid == string.Empty)
         return;
-      var equipSuitData = DataContainer<string, Data.Suit>.Instance[Suitid];
+      var equipSuitData = DataContainer<string, Deploy.Suit>.Instance[Suitid];
 
       if (equipSuitData.Active.Count.Equals(0))
         return;
@@ -588,7 +588,7 @@ namespace BeldeVia
       WndEquipment.Instance.SuitCountDic.TryGetValue(Suitid, out count);
 
       context.text += "\n" + string.Format("[E9B42BFF]{0}({1}/{2})[-]\n", Localization.Get(equipSuitData.Name), count, equipSuitData.Num);
-      var data = new IndexableDataAccessor<Data.SuitAttribute>(1u, equipSuitData.Attribute, (uint)equipSuitData.Active.Count);
+      var data = new IndexableDataAccessor<Deploy.SuitAttribute>(1u, equipSuitData.Attribute, (uint)equipSuitData.Active.Count);
 
       for (int i = 1; i <= equipSuitData.Active.Count; i++)
       {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameUtils;
 
 namespace BeldeVia
 {
@@ -640,7 +639,7 @@ namespace BeldeVia
             else
             {
                 noTips = true;
-                WndEquipment.Instance.ShowWarning(BeldeVia.Localization.Get("1120003"));
+                WndEquipment.Instance.ShowWarning(Localization.Get("1120003"));
             }
 
             if (mTeachIntensify)

@@ -929,7 +929,7 @@ namespace BeldeVia
                 w.lv = Helper.ConvertStringToByteArrayForProtocolBuffer(weaponde.CurrentAttackLv + "-" + weaponde.CurrentMaxMagazineNumLv + "-" + weaponde.CurrentShootDistLv + "-" + weaponde.CurrentBuffLv);
                 w.get = true;
                 Singleton<AccountDataManagerHelper>.Instance.UpDatePvpData(Singleton<GameDataManager>.Instance.PlayerName, Singleton<GameDataManager>.Instance.CountryName,
-                    (int)Singleton<GameDataManager>.Instance.Player.ID__PLAYER_GROWTH_LV, 0, r, w);
+                    (int)Singleton<GameDataManager>.Instance.Player.ID__PLAYER_GROWTH_LV, 0, r, w, null);
             }
         }
 
@@ -974,7 +974,7 @@ namespace BeldeVia
                 w.lv = Helper.ConvertStringToByteArrayForProtocolBuffer(weaponde.CurrentAttackLv + "-" + weaponde.CurrentMaxMagazineNumLv + "-" + weaponde.CurrentShootDistLv + "-" + weaponde.CurrentBuffLv);
                 w.get = true;
                 Singleton<AccountDataManagerHelper>.Instance.UpDatePvpData(Singleton<GameDataManager>.Instance.PlayerName, Singleton<GameDataManager>.Instance.CountryName,
-                    (int)Singleton<GameDataManager>.Instance.Player.ID__PLAYER_GROWTH_LV, 0, r, w);
+                    (int)Singleton<GameDataManager>.Instance.Player.ID__PLAYER_GROWTH_LV, 0, r, w, null);
             }
         }
 

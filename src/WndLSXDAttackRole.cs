@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
 using BeldeVia;
-using BeldeVia.Data.Local;
 using System.Collections.Generic;
 using BeldeVia.Data;
-using BeldeVia.UI;
 using BeldeVia.Deploy;
 
 namespace BeldeVia

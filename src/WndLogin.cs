@@ -156,8 +156,8 @@ namespace BeldeVia
         /// </summary>
         private void RandomName()
         {
-            int FirstID = UnityEngine.Random.Range(1, 825);
-            int SecondID = UnityEngine.Random.Range(1, 825);
+            int FirstID = UnityEngine.Random.Range(1, DataContainer<string, ResWordLibrary>.Instance.Items.Count + 1);
+            int SecondID = UnityEngine.Random.Range(1, DataContainer<string, ResWordLibrary>.Instance.Items.Count + 1);
 
             ResWordLibrary firstResWordLibrary = DataContainer<string, ResWordLibrary>.Instance[FirstID.ToString()];
             ResWordLibrary secondResWordLibrary = DataContainer<string, ResWordLibrary>.Instance[SecondID.ToString()];

@@ -1,4 +1,5 @@
 using BeldeVia.Data;
+using BeldeVia.Deploy;
 using UnityEngine;
 
 namespace BeldeVia

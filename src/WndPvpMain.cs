@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using PB;
-using Holoville.HOTween;
 using BeldeVia;
 using BeldeVia.Deploy;
 namespace BeldeVia

@@ -1,5 +1,3 @@
-using BeldeVia.Network;
-using Proto;
 using UnityEngine;
 namespace BeldeVia
 {

@@ -39,7 +39,7 @@ namespace BeldeVia
                         }
                         bool flag = true;
                         //敏感词
-                        for (int i = 1; i <= 2694; ++i)
+                        for (int i = 1; i <= DataContainer<string, DIRTYWORDS>.Instance.Items.Count; ++i)
                         {
                             DIRTYWORDS data = DataContainer<string, DIRTYWORDS>.Instance[i.ToString()];
                             if (name.Contains(data.Text))
@@ -80,8 +80,8 @@ namespace BeldeVia
 
         private void RandomName()
         {
-            int idxFront = Random.Range(1, 825);
-            int idxBack = Random.Range(1, 825);
+            int idxFront = Random.Range(1, DataContainer<string, ResWordLibrary>.Instance.Items.Count + 1);
+            int idxBack = Random.Range(1, DataContainer<string, ResWordLibrary>.Instance.Items.Count + 1);
 
             ResWordLibrary front = DataContainer<string, ResWordLibrary>.Instance[idxFront.ToString()];
             ResWordLibrary back = DataContainer<string, ResWordLibrary>.Instance[idxBack.ToString()];

@@ -1,7 +1,5 @@
-using BeldeVia.Network;
 using System.Collections.Generic;
 using UnityEngine;
-using Proto;
 
 namespace BeldeVia
 {

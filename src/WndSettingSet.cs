@@ -235,12 +235,12 @@ namespace BeldeVia
                     {
                         Singleton<GameLoginManager>.Instance.LoginDirServer(mInput_UserID.label.text, mInput_Password.label.text, ret =>
                         {
-                            if (ret == PB.e_return_code.ret_ok)
+                            if (ret == PB.e_return_code.ret_success)
                             {
                                 Debug.Log("连接Dir服务器成功!");
                                 Singleton<GameLoginManager>.Instance.LoginGameServer(r =>
                                 {
-                                    if (r == PB.e_return_code.ret_ok)
+                                    if (r == PB.e_return_code.ret_success)
                                     {
                                         Debug.Log("连接Game服务器成功!");
                                         Singleton<AccountDataManager>.Instance.RequestId(SendVerify);

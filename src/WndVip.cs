@@ -95,7 +95,7 @@ namespace BeldeVia
             mVipRewardDetailList = new List<ItemVipRewardDetail>();
             int idx = 0;
 
-            foreach (var item in DataContainer<Deploy.VipConfig>.Instance.Items)
+            foreach (var item in DataContainer<uint, Deploy.VipConfig>.Instance.Items)
             {
                 Deploy.VipConfig curInfo = item.Value;
                 if (curInfo.ID.Equals(1))

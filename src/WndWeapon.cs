@@ -1,9 +1,6 @@
 namespace BeldeVia
 {
     using Deploy;
-    using BeldeVia.Util;
-    using BeldeVia.UI;
-    using BeldeVia.View;
 
     using System;
     using System.Collections.Generic;

@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using BeldeVia.Server;
+using UnityEngine;
+
+namespace BeldeVia.Run
+{
+    // Does the engine's part for a console: boots GameManager, runs frames and turns command lines into UI events.
+    public class Host
+    {
+        private Dictionary<GameObject, int> mShownAt = new Dictionary<GameObject, int>();
+        private HashSet<GameObject> mActive = new HashSet<GameObject>();
+        private int mShowCount;
+        private GameServer mServer;
+
+        public bool Quit { get; private set; }
+
+        // Starts the game server stand-in on loopback, unless the setting BELDEVIA_SERVER points at another host.
+        public void StartServer()
+        {
+            string setting = Environment.GetEnvironmentVariable("BELDEVIA_SERVER");
+            int port = 0;
+            if (!string.IsNullOrEmpty(setting))
+            {
+                int colon = setting.LastIndexOf(':');
+                string host = setting.Substring(0, colon);
+                if (host != "127.0.0.1" && host != "localhost")
+                {
+                    return;
+                }
+                port = int.Parse(setting.Substring(colon + 1));
+            }
+            mServer = new GameServer();
+            mServer.Start(port);
+            GameLoginManager.ServerAddress = "127.0.0.1:" + mServer.Port;
+        }
+
+        public void Boot(string prefsFolder)
+        {
+            if (!string.IsNullOrEmpty(prefsFolder))
+            {
+                PlayerPrefs.Folder = prefsFolder;
+            }
+            new GameObject("GameManager").AddComponent<GameManager>();
+            Track();
+        }
+
+        // Runs one command line and returns what it prints.
+        public string Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+            {
+                return string.Empty;
+            }
+            int space = line.IndexOf(' ');
+            string cmd = space < 0 ? line : line.Substring(0, space);
+            string arg = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+            switch (cmd)
+            {
+                case "frames":
+                    int n;
+                    if (!int.TryParse(arg, out n) || n < 0)
+                    {
+                        return "usage: frames N";
+                    }
+                    Frames(n);
+                    return string.Empty;
+                case "click":
+                    return Send(arg, "OnClick", null);
+                case "press":
+                    return Send(arg, "OnPress", true);
+                case "release":
+                    return Send(arg, "OnPress", false);
+                case "input":
+                    return DoInput(arg);
+                case "show":
+                    return Show();
+                case "quit":
+                    EngineHost.Quit();
+                    Quit = true;
+                    if (mServer != null)
+                    {
+                        mServer.Stop();
+                    }
+                    return "bye";
+                default:
+                    return "unknown command: " + cmd + " (frames N, click NAME, press NAME, release NAME, input NAME TEXT, show, quit)";
+            }
+        }
+
+        public void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                EngineHost.Step();
+                Track();
+            }
+        }
+
+        // The open windows, the most recently shown first.
+        public List<GameObject> Windows()
+        {
+            Track();
+            List<GameObject> list = new List<GameObject>(mActive);
+            list.Sort((a, b) => mShownAt[b].CompareTo(mShownAt[a]));
+            return list;
+        }
+
+        // The active object of that name (or path a/b/c) in the open windows; made under a placeholder window if absent.
+        public GameObject Find(string path)
+        {
+            List<GameObject> windows = Windows();
+            string[] parts = path.Split('/');
+            foreach (GameObject wnd in windows)
+            {
+                GameObject go = parts.Length > 1 && wnd.name == parts[0] ? FindPath(wnd, parts, 1) : FindPath(wnd, parts, 0);
+                if (go != null)
+                {
+                    return go;
+                }
+            }
+            foreach (GameObject wnd in windows)
+            {
+                if (wnd.IsPlaceholder)
+                {
+                    string rest = parts.Length > 1 && wnd.name == parts[0] ? path.Substring(parts[0].Length + 1) : path;
+                    Transform t = Helper.Find(wnd.transform, rest, false);
+                    return t != null ? t.gameObject : null;
+                }
+            }
+            return null;
+        }
+
+        private string Send(string path, string message, object value)
+        {
+            GameObject go = Find(path);
+            if (go == null)
+            {
+                return "not found: " + path;
+            }
+            WindowEventListener.Attach(go);
+            if (value == null)
+            {
+                go.SendMessage(message);
+            }
+            else
+            {
+                go.SendMessage(message, value);
+            }
+            Track();
+            return string.Empty;
+        }
+
+        private string DoInput(string arg)
+        {
+            int space = arg.IndexOf(' ');
+            string path = space < 0 ? arg : arg.Substring(0, space);
+            GameObject go = Find(path);
+            UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+            if (input == null)
+            {
+                return "no input: " + path;
+            }
+            input.value = space < 0 ? string.Empty : arg.Substring(space + 1);
+            Track();
+            return string.Empty;
+        }
+
+        public string Show()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject wnd in Windows())
+            {
+                Print(sb, wnd.transform, 0);
+            }
+            return sb.ToString().TrimEnd('\n');
+        }
+
+        private void Print(StringBuilder sb, Transform t, int depth)
+        {
+            GameObject go = t.gameObject;
+            sb.Append(' ', depth * 2).Append(go.name);
+            UILabel label = Get<UILabel>(go);
+            if (label != null)
+            {
+                sb.Append(" \"").Append(label.text).Append('"');
+            }
+            UISprite sprite = Get<UISprite>(go);
+            if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+            {
+                sb.Append(" [").Append(sprite.spriteName).Append(']');
+            }
+            UIButton button = Get<UIButton>(go);
+            if (button != null)
+            {
+                sb.Append(button.isEnabled ? " (button)" : " (button disabled)");
+            }
+            UIInput input = Get<UIInput>(go);
+            if (input != null)
+            {
+                sb.Append(" <input \"").Append(input.value).Append("\">");
+            }
+            sb.Append('\n');
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform child = t.GetChild(i);
+                if (child.gameObject.activeSelf)
+                {
+                    Print(sb, child, depth + 1);
+                }
+            }
+        }
+
+        // the component if the object has it (without making one on a placeholder)
+        private static T Get<T>(GameObject go) where T : Component
+        {
+            T[] all = go.GetComponents<T>();
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        private static GameObject FindPath(GameObject root, string[] parts, int from)
+        {
+            Transform cur = root.transform;
+            for (int i = from; i < parts.Length && cur != null; i++)
+            {
+                cur = FindDeep(cur, parts[i]);
+            }
+            return cur != null && cur != root.transform ? cur.gameObject : null;
+        }
+
+        private static Transform FindDeep(Transform root, string name)
+        {
+            Queue<Transform> queue = new Queue<Transform>();
+            queue.Enqueue(root);
+            while (queue.Count > 0)
+            {
+                Transform t = queue.Dequeue();
+                for (int i = 0; i < t.childCount; i++)
+                {
+                    Transform c = t.GetChild(i);
+                    if (!c.gameObject.activeSelf)
+                    {
+                        continue;
+                    }
+                    if (c.name == name)
+                    {
+                        return c;
+                    }
+                    queue.Enqueue(c);
+                }
+            }
+            return null;
+        }
+
+        // stamps the windows that became active since the last look, so the newest come first
+        private void Track()
+        {
+            HashSet<GameObject> now = new HashSet<GameObject>();
+            Transform root = Singleton<UIManager>.Instance.UIRoot.transform;
+            for (int i = 0; i < root.childCount; i++)
+            {
+                GameObject go = root.GetChild(i).gameObject;
+                if (go.activeSelf && Get<Camera>(go) == null)
+                {
+                    now.Add(go);
+                    if (!mActive.Contains(go))
+                    {
+                        mShownAt[go] = ++mShowCount;
+                    }
+                }
+            }
+            foreach (GameObject go in new List<GameObject>(mShownAt.Keys))
+            {
+                if (go == null)
+                {
+                    mShownAt.Remove(go);
+                }
+            }
+            mActive = now;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BeldeVia
+{
+    public class ActionEventInfo
+    {
+        public EEventType EventType;
+        public EventData EventData;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public enum Audio3DType
+    {
+        None,
+    }
+}

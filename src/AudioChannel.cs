@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public enum AudioChannel
+    {
+        UI,
+    }
+}

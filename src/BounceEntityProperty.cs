@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public class BounceEntityProperty : EntityProperty
+    {
+        public string ModelPrefab;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BeldeVia
+{
+    public enum BulletBagType
+    {
+        EBA_Number,
+        EBA_Percent
+    }
+}

@@ -1,0 +1,8 @@
+namespace CPromptMsg
+{
+    public enum EPMType
+    {
+        EPM_MonsterKill,
+        EPM_PickUpWeapon,
+    }
+}

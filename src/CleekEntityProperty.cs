@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public class CleekEntityProperty : EntityProperty
+    {
+        public string ModelPrefab;
+    }
+}

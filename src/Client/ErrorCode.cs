@@ -1,0 +1,7 @@
+namespace Client
+{
+    public enum ErrorCode
+    {
+        ERR_SUCCEED = 0
+    }
+}

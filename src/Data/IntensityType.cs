@@ -1,0 +1,10 @@
+namespace BeldeVia.Data
+{
+    public enum IntensityType
+    {
+        NONE,
+        ROLE,
+        WEAPON,
+        EQUIPMENT
+    }
+}

@@ -1,0 +1,4 @@
+namespace BeldeVia
+{
+    public delegate void DelegateMsgHandler(Message msg);
+}

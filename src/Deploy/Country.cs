@@ -1,0 +1,10 @@
+namespace BeldeVia.Deploy
+{
+    public class Country
+    {
+        public int ContinentId;
+        public uint ID;
+        public string Icon;
+        public string Name;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia.Deploy
+{
+    public class DIRTYWORDS
+    {
+        public string Text;
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeldeVia.Deploy
+{
+    public class DialogueInfo
+    {
+        public uint ShowTime;
+        public int ShowType;
+        public string TalkValue;
+    }
+}

@@ -1,0 +1,10 @@
+namespace BeldeVia.Deploy
+{
+    public class DropMsg
+    {
+        public string DropID;
+        public uint Group;
+        public uint Number;
+        public uint Weight;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BeldeVia.Deploy
+{
+    public class ExtraExpInfo
+    {
+        public uint TargetType;
+        public uint Value;
+    }
+}

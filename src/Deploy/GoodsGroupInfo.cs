@@ -1,0 +1,8 @@
+namespace BeldeVia.Deploy
+{
+    public class GoodsGroupInfo
+    {
+        public string GoodsID;
+        public float Weight;
+    }
+}

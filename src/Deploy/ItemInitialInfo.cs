@@ -1,0 +1,8 @@
+namespace BeldeVia.Deploy
+{
+    public class ItemInitialInfo
+    {
+        public string ID;
+        public uint Number;
+    }
+}

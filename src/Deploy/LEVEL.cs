@@ -1,0 +1,8 @@
+namespace BeldeVia.Deploy
+{
+    public class LEVEL
+    {
+        public uint GoldStack;
+        public LevelType LevelType;
+    }
+}

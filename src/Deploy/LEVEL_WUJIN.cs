@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace BeldeVia.Deploy
+{
+    public class LEVEL_WUJIN
+    {
+        public List<string> AirWallClose;
+        public List<string> AirWallOpen;
+        public uint Area;
+        public string AreaTrigger;
+        public int Count;
+        public List<string> DropWeapon;
+        public float Interval;
+        public float LastInterval;
+        public uint Level;
+        public uint Loop;
+        public List<string> MonsterList;
+        public List<uint> MonsterWeightList;
+        public uint Round;
+        public List<string> SpawnList;
+        public int SpawnType;
+        public List<uint> SpawnWeightList;
+    }
+}

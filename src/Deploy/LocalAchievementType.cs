@@ -1,0 +1,29 @@
+namespace BeldeVia.Deploy
+{
+    public enum LocalAchievementType
+    {
+        LAT_AccomplishLevel,
+        LAT_CollectArenaGold,
+        LAT_CollectDiamond,
+        LAT_CollectGold,
+        LAT_DiamondLottery,
+        LAT_FirstDiamondLevel,
+        LAT_FirstEquipmentLevel,
+        LAT_FirstGetOraEquipment,
+        LAT_FirstGetPurEquipment,
+        LAT_FirstPvpVictory,
+        LAT_FirstUpRole,
+        LAT_FirstUpWeapon,
+        LAT_GetOraEquipment,
+        LAT_GetPurEquipment,
+        LAT_GoldLottery,
+        LAT_KillMonster,
+        LAT_PVP,
+        LAT_Revive,
+        LAT_UnLockRole,
+        LAT_UnLockWeapon,
+        LAT_UpRole,
+        LAT_UpWeapon,
+        LAT_WatchAdvertisement
+    }
+}

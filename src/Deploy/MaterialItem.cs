@@ -1,0 +1,8 @@
+namespace BeldeVia.Deploy
+{
+    public class MaterialItem
+    {
+        public string ID;
+        public uint Number;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia.Deploy
+{
+    public enum MaterialType
+    {
+        Upgrade
+    }
+}

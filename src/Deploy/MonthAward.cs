@@ -1,0 +1,9 @@
+namespace BeldeVia.Deploy
+{
+    public class MonthAward
+    {
+        public string ItemID;
+        public uint Num;
+        public uint VipDouble;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace BeldeVia.Deploy
+{
+    public class PVPWEEKLYSETTLE
+    {
+        public List<MaterialItem> Awards;
+        public int Down;
+        public int Up;
+    }
+}

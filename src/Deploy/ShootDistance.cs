@@ -1,0 +1,8 @@
+namespace BeldeVia.Deploy
+{
+    public class ShootDistance
+    {
+        public uint Cost;
+        public float Distance;
+    }
+}

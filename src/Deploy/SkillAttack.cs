@@ -1,0 +1,6 @@
+namespace BeldeVia.Deploy
+{
+    public class SkillAttack
+    {
+    }
+}

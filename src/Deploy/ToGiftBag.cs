@@ -1,0 +1,7 @@
+namespace BeldeVia.Deploy
+{
+    public class ToGiftBag
+    {
+        public uint AdID;
+    }
+}

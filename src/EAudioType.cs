@@ -1,0 +1,9 @@
+namespace BeldeVia
+{
+    public enum EAudioType
+    {
+        UI,
+        EAT_Cockpit,
+        EAT_UI,
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeldeVia
+{
+    public enum ECampType
+    {
+        EFT_Friend,
+        EFT_Enemy,
+        EFT_Player
+    }
+}

@@ -1,0 +1,8 @@
+namespace BeldeVia
+{
+    public enum EDailyCopyPaymentType
+    {
+        Gold = 1,
+        Diamond
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeldeVia
+{
+    public enum EDailyCopyStartConsumingType
+    {
+        power,
+        gold,
+        diamond
+    }
+}

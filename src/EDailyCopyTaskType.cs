@@ -1,0 +1,12 @@
+namespace BeldeVia
+{
+    public enum EDailyCopyTaskType
+    {
+        LSXD,
+        WJMS,
+        ZDBN,
+        dld,
+        KillBossGetSpecialCoin,
+        KillMonsterGetSpecialCoin
+    }
+}

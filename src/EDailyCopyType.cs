@@ -1,0 +1,10 @@
+namespace BeldeVia
+{
+    public enum EDailyCopyType
+    {
+        NoramlTask,
+        SpecialTask,
+        Diamond,
+        Guns
+    }
+}

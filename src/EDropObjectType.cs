@@ -1,0 +1,8 @@
+namespace BeldeVia
+{
+    public enum EDropObjectType
+    {
+        EDOT_Weapon,
+        EDOT_BaoXiang
+    }
+}

@@ -1,0 +1,13 @@
+namespace BeldeVia
+{
+    public enum EItemMapType
+    {
+        Weapon,
+        Equipment,
+        PieceWeapon,
+        Role,
+        PieceTool,
+        TacticalProp,
+        Gold
+    }
+}

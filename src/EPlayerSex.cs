@@ -1,0 +1,8 @@
+namespace BeldeVia
+{
+    public enum EPlayerSex
+    {
+        EPS_Man,
+        EPS_Woman
+    }
+}

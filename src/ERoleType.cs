@@ -1,0 +1,10 @@
+namespace BeldeVia
+{
+    public enum ERoleType
+    {
+        Speed,
+        Snipe,
+        Scope,
+        Near
+    }
+}

@@ -1,0 +1,10 @@
+namespace BeldeVia
+{
+    public enum EStoreGoodsType
+    {
+        Diamond,
+        Gold,
+        Discount,
+        Special
+    }
+}

@@ -1,0 +1,10 @@
+namespace BeldeVia
+{
+    public enum EStroePurchaseType
+    {
+        Gold = 1,
+        Diamond,
+        Money,
+        Special
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeldeVia
+{
+    public enum ETaskFinishType
+    {
+        ETFT_NoFinished,
+        ETFT_Finished,
+        ETFT_GotReward
+    }
+}

@@ -1,0 +1,8 @@
+namespace BeldeVia
+{
+    public enum EVipRewardType
+    {
+        Num,
+        Percent
+    }
+}

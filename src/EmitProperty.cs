@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public class EmitProperty
+    {
+        public int Num = 1;
+    }
+}

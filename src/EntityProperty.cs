@@ -1,0 +1,8 @@
+namespace BeldeVia
+{
+    public class EntityProperty
+    {
+        public string Effect;
+        public string Sound;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public enum Equipment_Family
+    {
+        CH = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public interface IBaseDataItem
+    {
+        string ResID { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public interface IEquipable
+    {
+        uint FightPoint { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public interface IGrowableStarLevel
+    {
+        uint CurrentStarLevel { get; }
+    }
+}

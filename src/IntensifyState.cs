@@ -1,0 +1,9 @@
+namespace BeldeVia
+{
+    public enum IntensifyState
+    {
+        NONE,
+        FAIL,
+        SUCCEED,
+    }
+}

@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public enum ItemType
+    {
+        Equipment = 1
+    }
+}

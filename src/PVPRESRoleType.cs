@@ -1,0 +1,10 @@
+namespace BeldeVia
+{
+    public enum PVPRESRoleType
+    {
+        SpeedRole,
+        scopeRole,
+        snipeRole,
+        nearRole
+    }
+}

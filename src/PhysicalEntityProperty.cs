@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public class PhysicalEntityProperty : EntityProperty
+    {
+        public string ModlePrefab;
+    }
+}

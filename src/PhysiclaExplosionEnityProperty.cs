@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public class PhysiclaExplosionEnityProperty : EntityProperty
+    {
+        public string ModlePrefab;
+    }
+}

@@ -1,0 +1,6 @@
+namespace BeldeVia
+{
+    public enum QualityType
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace BeldeVia
+{
+    public enum ROLEQuality
+    {
+        Hero1,
+        Hero2,
+        Hero3,
+        Hero4,
+        Hero5
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeldeVia
+{
+    public enum SignState
+    {
+        CannotSign,
+        CanSign,
+        Signed
+    }
+}

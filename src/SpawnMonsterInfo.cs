@@ -1,0 +1,9 @@
+namespace BeldeVia
+{
+    public class SpawnMonsterInfo
+    {
+        public string ID;
+        public int Level;
+        public int Num;
+    }
+}

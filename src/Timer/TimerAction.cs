@@ -1,0 +1,4 @@
+namespace BeldeVia.Timer
+{
+    public delegate void TimerAction(params object[] param);
+}

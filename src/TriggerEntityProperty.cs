@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public class TriggerEntityProperty : EntityProperty
+    {
+        public string ModlePrefab;
+    }
+}

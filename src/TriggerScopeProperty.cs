@@ -1,0 +1,7 @@
+namespace BeldeVia
+{
+    public class TriggerScopeProperty : EntityProperty
+    {
+        public string ModelPrefab;
+    }
+}

@@ -1,0 +1,10 @@
+namespace BeldeVia
+{
+    public enum WndType
+    {
+        compose,
+        intensify,
+        equip,
+        equipment,
+    }
+}

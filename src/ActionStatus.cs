@@ -17,12 +17,10 @@ namespace BeldeVia
         public bool IsGod { get; set; }
         public string ActionGroup { get; set; }
         public string CurAction { get; private set; }
-        public float ActionTime { get; private set; }
 
         public void ChangeAction(string name, int layer = 0)
         {
             CurAction = name;
-            ActionTime = 0f;
             if (string.IsNullOrEmpty(ActionGroup) || string.IsNullOrEmpty(name))
                 return;
             Action action = Singleton<PropertyManager>.Instance.GetActionNoLog(ActionGroup, name);
@@ -42,7 +40,6 @@ namespace BeldeVia
 
         public void Update(float fTick)
         {
-            ActionTime += fTick;
             if (mVelocity != Vector3.zero)
                 mOwner.Move(mVelocity * fTick);
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using BeldeVia.Data;
 
@@ -6,7 +7,7 @@ namespace BeldeVia
     // the player's role: shoots while the fire button is held or after a tap; a role nobody steers fights by itself
     public class LocalPlayer : Player
     {
-        private static readonly string[] sCommands = { "CMD_ATTACK", "CMD_SIMPLETAPATTACK", "CMD_DODGE", "CMD_SWITCHWEAPON", "CMD_QUICKSWITCHDEFAULTWEAPON" };
+        private static readonly string[] sCommands = { "CMD_ATTACK", "CMD_SIMPLETAPATTACK", "CMD_DODGE", "CMD_SWITCHWEAPON", "CMD_QUICKSWITCHDEFAULTWEAPON", "CMD_USEPROP" };
         private bool mFireHeld;
         private float mTapTime;
 
@@ -139,10 +140,42 @@ namespace BeldeVia
                     SwitchWeapon(msg.GetArg("ID") as string, ESwitchWeaponType.ESWT_Pickup);
                     mPickupWeapon.SetCurBullets(mPickupWeapon.Magazine, 0);
                     break;
+                case "CMD_USEPROP":
+                    UseProp((int)msg.GetArg("Index"));
+                    break;
                 case "CMD_QUICKSWITCHDEFAULTWEAPON":
                     if (mPickupWeapon != null)
                         mPickupWeapon.UnBind();
                     mPickupWeapon = null;
+                    break;
+            }
+        }
+
+        // battle props: med-kit heals, ammo box refills, bomb hits every enemy (the equipment copy's team shares them)
+        private void UseProp(int index)
+        {
+            if (!Singleton<GameDataManager>.Instance.CostProp(index))
+                return;
+            bool team = Singleton<LevelManager>.Instance.LevelType == ELevelType.ELT_LSXD;
+            switch (index)
+            {
+                case 0:
+                    if (team)
+                        Singleton<MultiRoleManager>.Instance.AddHP();
+                    Attrib.CurHP = Attrib.MaxHP;
+                    break;
+                case 1:
+                    if (team)
+                        Singleton<MultiRoleManager>.Instance.AddButtet();
+                    else
+                        AddBullet(BulletBagType.EBA_Percent, 100);
+                    break;
+                case 2:
+                    foreach (Unit u in new List<Unit>(Singleton<UnitManager>.Instance.UnitList))
+                    {
+                        if (u.IsHostileTo(Camp))
+                            u.BeHurt(this, Mathf.CeilToInt(u.Attrib.MaxHP * 0.5f));
+                    }
                     break;
             }
         }

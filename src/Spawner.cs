@@ -109,12 +109,13 @@ namespace BeldeVia
         // the role the level is played with (the team of four in the equipment copy)
         private Unit SpawnLocalPlayer(SpawnUnitProperty p, Vector3 pos, float yaw)
         {
-            if (Singleton<LevelManager>.Instance.LevelType == ELevelType.ELT_LSXD)
+            GameDataManager g = Singleton<GameDataManager>.Instance;
+            if (Singleton<LevelManager>.Instance.LevelType == ELevelType.ELT_LSXD
+                && (g.LSXDAttackSpeedRole != null || g.LSXDAttackSnipeRole != null || g.LSXDAttackScopeRole != null || g.LSXDAttackNearRole != null))
             {
                 Singleton<MultiRoleManager>.Instance.Init();
                 return Singleton<MultiRoleManager>.Instance.CreateFightRole(pos);
             }
-            GameDataManager g = Singleton<GameDataManager>.Instance;
             RoleDataEntity role = g.TempRole != null ? g.TempRole : (Singleton<LevelManager>.Instance.LevelType == ELevelType.ELT_Teach ? g.TeachRole : g.CurRole);
             string id = Global.LevelID == 1000 && !string.IsNullOrEmpty(Global.TryPlayRoleID) ? Global.TryPlayRoleID : role.ResID;
             return Singleton<UnitManager>.Instance.CreateUnit(Unit.EUnitType.EUT_LocalPlayer, p.UnitCamp, id, pos, yaw,

@@ -168,39 +168,18 @@ namespace BeldeVia
             Singleton<MsgManager>.Instance.SendMessage(msg);
         }
 
-        // a battle prop: med-kit heals, ammo box refills, bomb hits every enemy; none left opens the prop shop
+        // a battle prop goes to the role; none left opens the prop shop
         private void UseProp(int index, LocalPlayer player)
         {
             if (player == null || player.IsDead)
                 return;
-            if (!Singleton<GameDataManager>.Instance.CostProp(index))
+            if (Singleton<GameDataManager>.Instance.PlayerPropNums[index] == 0)
             {
                 Window<WndBuyStrategyProp>.Instance.Open();
                 Window<WndBuyStrategyProp>.Instance.SetWndInfo(index);
                 return;
             }
-            bool team = Singleton<LevelManager>.Instance.LevelType == ELevelType.ELT_LSXD;
-            switch (index)
-            {
-                case 0:
-                    if (team)
-                        Singleton<MultiRoleManager>.Instance.AddHP();
-                    player.Attrib.CurHP = player.Attrib.MaxHP;
-                    break;
-                case 1:
-                    if (team)
-                        Singleton<MultiRoleManager>.Instance.AddButtet();
-                    else
-                        player.AddBullet(BulletBagType.EBA_Percent, 100);
-                    break;
-                case 2:
-                    foreach (Unit u in new List<Unit>(Singleton<UnitManager>.Instance.UnitList))
-                    {
-                        if (u.IsHostileTo(player.Camp))
-                            u.BeHurt(player, Mathf.CeilToInt(u.Attrib.MaxHP * 0.5f));
-                    }
-                    break;
-            }
+            Send("CMD_USEPROP", "Index", index);
         }
 
         private void StartSkillCD(float seconds)

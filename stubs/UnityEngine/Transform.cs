@@ -96,6 +96,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            // a placeholder (missing art) makes the children it is asked for
+            while (index >= mChildren.Count && index >= 0 && gameObject.IsPlaceholder) FindPath("Child" + mChildren.Count, true);
             if (index < 0 || index >= mChildren.Count) throw new UnityException("Transform child out of bounds");
             return mChildren[index];
         }

@@ -14,6 +14,13 @@ namespace BeldeVia.Tests
             Directory.CreateDirectory(PrefsDir);
         }
 
+        // A save whose tutorial is over (TeachStep past its last step), so the start goes to the main city.
+        public GameProcess PastTutorial()
+        {
+            File.WriteAllText(Path.Combine(PrefsDir, "PlayerPrefs.json"), "{\"ints\":{\"TeachStep\":17},\"floats\":{},\"strings\":{}}");
+            return this;
+        }
+
         // Feeds the commands on standard input (ending with quit) and answers all that the game printed.
         public string Run(params string[] commands)
         {

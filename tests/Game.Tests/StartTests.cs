@@ -14,5 +14,17 @@ namespace BeldeVia.Tests
                 Assert.Contains("WndCombat", output);
             }
         }
+
+        [Fact]
+        public void SaveAfterTheTutorialStartsInTheMainCityWithThePlayersMoney()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run("frames 300", "show");
+                Assert.Contains("WndMain", output);
+                Assert.Contains("Label_Gold \"5000\"", output);
+                Assert.Contains("Label_Diamond \"300\"", output);
+            }
+        }
     }
 }

@@ -75,6 +75,8 @@ namespace BeldeVia.Run
                     return Send(arg, "OnPress", false);
                 case "input":
                     return DoInput(arg);
+                case "tween":
+                    return Tween(arg);
                 case "show":
                     return Show();
                 case "quit":
@@ -86,7 +88,7 @@ namespace BeldeVia.Run
                     }
                     return "bye";
                 default:
-                    return "unknown command: " + cmd + " (frames N, click NAME, press NAME, release NAME, input NAME TEXT, show, quit)";
+                    return "unknown command: " + cmd + " (frames N, click NAME, press NAME, release NAME, input NAME TEXT, tween NAME, show, quit)";
             }
         }
 
@@ -96,6 +98,10 @@ namespace BeldeVia.Run
             {
                 EngineHost.Step();
                 Track();
+                if (CPackageTransceiver.GameServer.Waiting)
+                {
+                    System.Threading.Thread.Sleep(2);
+                }
             }
         }
 
@@ -121,9 +127,10 @@ namespace BeldeVia.Run
                     return go;
                 }
             }
+            bool named = parts.Length > 1 && windows.Exists(w => w.name == parts[0]);
             foreach (GameObject wnd in windows)
             {
-                if (wnd.IsPlaceholder)
+                if (wnd.IsPlaceholder && (!named || wnd.name == parts[0]))
                 {
                     string rest = parts.Length > 1 && wnd.name == parts[0] ? path.Substring(parts[0].Length + 1) : path;
                     Transform t = Helper.Find(wnd.transform, rest, false);
@@ -140,6 +147,11 @@ namespace BeldeVia.Run
             {
                 return "not found: " + path;
             }
+            Collider collider = Get<Collider>(go);
+            if (collider != null && !collider.enabled)
+            {
+                return "disabled: " + path;
+            }
             WindowEventListener.Attach(go);
             if (value == null)
             {
@@ -150,6 +162,18 @@ namespace BeldeVia.Run
                 go.SendMessage(message, value);
             }
             Track();
+            return string.Empty;
+        }
+
+        // Plays the intro tween that the missing art has on a placeholder object (e.g. WndPvpVictory/Sprite_Victory).
+        private string Tween(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.IsPlaceholder)
+            {
+                return "no placeholder: " + path;
+            }
+            go.GetComponent<TweenScale>().PlayForward();
             return string.Empty;
         }
 
@@ -188,7 +212,7 @@ namespace BeldeVia.Run
                 sb.Append(" \"").Append(label.text).Append('"');
             }
             UISprite sprite = Get<UISprite>(go);
-            if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+            if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName) && sprite.spriteName != go.name)
             {
                 sb.Append(" [").Append(sprite.spriteName).Append(']');
             }
@@ -230,8 +254,15 @@ namespace BeldeVia.Run
             return cur != null && cur != root.transform ? cur.gameObject : null;
         }
 
+        // name, or name[k] for the k-th (from 0) active object of that name, as when a window lists several items
         private static Transform FindDeep(Transform root, string name)
         {
+            int skip = 0;
+            int open = name.EndsWith("]") ? name.LastIndexOf('[') : -1;
+            if (open > 0 && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out skip))
+            {
+                name = name.Substring(0, open);
+            }
             Queue<Transform> queue = new Queue<Transform>();
             queue.Enqueue(root);
             while (queue.Count > 0)
@@ -244,7 +275,7 @@ namespace BeldeVia.Run
                     {
                         continue;
                     }
-                    if (c.name == name)
+                    if (c.name == name && skip-- == 0)
                     {
                         return c;
                     }

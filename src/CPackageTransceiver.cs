@@ -47,6 +47,7 @@ namespace BeldeVia
         private TcpClient mClient;
         private NetworkStream mStream;
         private volatile bool mConnected;
+        private volatile bool mConnecting;
         private bool mMaskOn;
 
         public bool IsConnected
@@ -57,7 +58,7 @@ namespace BeldeVia
         // True while a request still waits for its reply (hosts and tests step frames until it clears).
         public bool Waiting
         {
-            get { return mPending.Count > 0; }
+            get { return mPending.Count > 0 || mConnecting; }
         }
 
         public void RegisterListener(MSG_CMD cmd, Type bodyType, Action<object> callback)
@@ -88,6 +89,7 @@ namespace BeldeVia
             TcpClient client = new TcpClient();
             client.NoDelay = true;
             mClient = client;
+            mConnecting = true;
             Thread thread = new Thread(() => Receive(client, host, port, done));
             thread.IsBackground = true;
             thread.Start();
@@ -215,9 +217,11 @@ namespace BeldeVia
             {
                 UnityEngine.Debug.Log("CPackageTransceiver: cannot connect to " + host + ":" + port + ": " + e.Message);
                 Post(() => { if (done != null) done(false); });
+                mConnecting = false;
                 return;
             }
             Post(() => { if (done != null) done(true); });
+            mConnecting = false;
             try
             {
                 NetworkStream stream = client.GetStream();

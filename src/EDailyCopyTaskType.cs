@@ -2,10 +2,10 @@ namespace BeldeVia
 {
     public enum EDailyCopyTaskType
     {
-        LSXD,
+        dld,
         WJMS,
         ZDBN,
-        dld,
+        LSXD,
         KillBossGetSpecialCoin,
         KillMonsterGetSpecialCoin
     }

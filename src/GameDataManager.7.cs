@@ -206,7 +206,7 @@ namespace BeldeVia
         public TaskDataEntity MonsterTask { get { return mMonsterTask; } }
         public TaskDataEntity GoldTask { get { return mGoldTask; } }
         public TaskDataEntity IntegralTask { get { return mIntegralTask; } }
-        public int PlayerPower { get { return mPlayerPower; } set { mPlayerPower = value; PlayerPrefs.SetInt("PlayerPower", value); } }
+        public int PlayerPower { get { return mPlayerPower; } set { mPlayerPower = value; PlayerPrefs.SetInt("PlayerPower", value); Singleton<MsgManager>.Instance.SendMessage(new Message("RefreshPlayerPower")); } }
         public long PlayerPowerLastTime
         {
             get { return ((long)mPlayerPowerLastTime_H << 32) | (uint)mPlayerPowerLastTime_L; }

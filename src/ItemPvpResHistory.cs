@@ -81,6 +81,7 @@ namespace BeldeVia
 		private void RequestRevengeSuccess(HC_REVENGE data)
 		{
 			PVPResourcePlayerInfo pvpResData = new PVPResourcePlayerInfo(data);
+			Singleton<PvpResManager>.Instance.EnemyData = pvpResData;
 			Singleton<GameDataManager>.Instance.AIPlayerPvpResDataDic.Clear();
 			Singleton<GameDataManager>.Instance.PVPResAIPlayerEquipment.Clear();
 			Singleton<GameDataManager>.Instance.AIPlayerPvpResDataDic = pvpResData.DefenceRoles;

@@ -86,6 +86,8 @@ namespace BeldeVia
                 Window<WndPvpResLeaderBoard>.Instance.Close();
             if (WndPvpResRoleInfo.Exist)
                 WndPvpResRoleInfo.Instance.Close();
+            if (Window<WndResourceBattle>.Exist)
+                Window<WndResourceBattle>.Instance.Close();
         }
 
         public void Update(float fTick)

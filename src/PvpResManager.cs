@@ -161,7 +161,7 @@ namespace BeldeVia
             {
                 if (!item.IsDead)
                 {
-                    bSelfWin = false;
+                    bSelfLose = false;
                     break;
                 }
             }
@@ -170,11 +170,12 @@ namespace BeldeVia
             {
                 if (!item.IsDead)
                 {
-                    bSelfLose = false;
+                    bSelfWin = false;
                     break;
                 }
             }
 
+            mStarPvp = !bSelfWin && !bSelfLose;
             if (bSelfWin)
             {
                 Message msg = new Message("CMD_PVPRESVICTORY");

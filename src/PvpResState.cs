@@ -161,7 +161,7 @@ namespace BeldeVia
 
             int upJF = data.jifen - Singleton<PvpResManager>.Instance.PVPResSelfData.mRankValue;
 
-            Window<WndPvpResVictory>.Instance.Init(Singleton<GameDataManager>.Instance.PVPResMaxRank, selfRank, upRank, data.pvp_gold, data.jifen, upJF, Singleton<PvpResManager>.Instance.GetGold, Singleton<GameDataManager>.Instance.GetPvpResDuanWei(data.num_win, data.rank));
+            Window<WndPvpResVictory>.Instance.Init(Singleton<GameDataManager>.Instance.PVPResMaxRank, selfRank, upRank, data.pvp_gold, Singleton<PvpResManager>.Instance.GetGold, data.jifen, upJF, Singleton<GameDataManager>.Instance.GetPvpResDuanWei(data.num_win, data.rank));
         }
 
         private void WinPvpResError()

@@ -137,8 +137,8 @@ namespace BeldeVia
             #region 预加载闪屏材质和后期材质
             Singleton<AudioManager>.Instance.Play("Audio_BGM_PVP", true);
             WndCombat.Instance.Open(true);
-            Window<WndPvpPause>.Instance.Open();
-            Window<WndPvpFailing>.Instance.Open();
+            Window<WndPvpPause>.Instance.Open(false);
+            Window<WndPvpFailing>.Instance.Open(false);
             Window<WndYouWin>.Instance.Open(true);
             Window<WndReady>.Instance.Open();
             WndEquipment.Instance.Open(true);

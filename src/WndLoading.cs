@@ -7,6 +7,7 @@ namespace BeldeVia
         private UIProgressBar mProgressBar;
         private UILabel mLabelProgress;
         private UILabel mLabelTip;
+        private bool mRollTip;
 
         public override string PrefabName { get { return "WndLoading"; } }
 
@@ -26,13 +27,18 @@ namespace BeldeVia
             mLabelProgress = Label("Label_Progress");
             mLabelTip = Label("Label_Tip");
             Progress = 0f;
-            SetRollTip(false);
+            SetRollTip(mRollTip);
             return base.OnOpen();
         }
 
-        // shows one of the player's loading tips (a new one each call)
+        // shows one of the player's loading tips (a new one each call); kept for the open when called before it
         public void SetRollTip(bool roll)
         {
+            mRollTip = roll;
+            if (mLabelTip == null)
+            {
+                return;
+            }
             mLabelTip.gameObject.SetActive(roll);
             PlayerDataEntity player = roll ? Singleton<GameDataManager>.Instance.Player : null;
             if (player != null && player.Tips != null && player.Tips.Count > 0)

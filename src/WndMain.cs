@@ -125,7 +125,7 @@ namespace BeldeVia
 
         public UIWidget Widget_Award
         {
-            get { return null; }
+            get { return UWidget("Widget_Award"); }
         }
 
         public UISprite Sprite_NewEquip

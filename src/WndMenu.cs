@@ -163,6 +163,7 @@ namespace BeldeVia
                         WndMain.Instance.Hide();
                         Singleton<UIManager>.Instance.SetCurrentShowWindowObj(false);
                         WndAccount.Instance.Show();
+                        WndAccount.Instance.Init();
                     }
                     break;
                 case "Button_Vip":

@@ -212,6 +212,7 @@ namespace BeldeVia
             if (mMatching)
             {
                 PVPResourcePlayerInfo info = new PVPResourcePlayerInfo(data);
+                PvpResManager.Instance.EnemyData = info;
                 GameDataManager.Instance.AIPlayerPvpResDataDic.Clear();
                 GameDataManager.Instance.PVPResAIPlayerEquipment.Clear();
                 GameDataManager.Instance.AIPlayerPvpResDataDic = info.DefenceRoles;

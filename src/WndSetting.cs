@@ -150,7 +150,7 @@ namespace BeldeVia
                     break;
                 //set
                 case 1:
-                    mCurSetOptionButton = mSetOptionButtons[1];
+                    mCurSetOptionButton = mSetOptionButtons[0];
                     mCurSelSetOptionIndex = 1;
                     Window<WndSettingSet>.Instance.Show();
                     break;

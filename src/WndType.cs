@@ -4,7 +4,7 @@ namespace BeldeVia
     {
         compose,
         intensify,
-        equip,
         equipment,
+        equip = equipment, // the equipment screen's list uses both names
     }
 }

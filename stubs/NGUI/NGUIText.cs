@@ -8,7 +8,7 @@ public static class Localization
     static string sLanguage;
     public static string font;
 
-    // Selecting a language loads its "key = value" lines from Resources/<language>, as NGUI does.
+    // Selecting a language loads its "key = value" lines from Resources/<language> and keeps the choice in PlayerPrefs "Language", as NGUI does.
     public static string language
     {
         get { return sLanguage; }
@@ -16,6 +16,7 @@ public static class Localization
         {
             if (sLanguage == value) return;
             sLanguage = value;
+            PlayerPrefs.SetString("Language", value);
             sTexts.Clear();
             TextAsset asset = string.IsNullOrEmpty(value) ? null : Resources.Load<TextAsset>(value);
             if (asset == null) return;

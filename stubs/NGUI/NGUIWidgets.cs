@@ -66,7 +66,14 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-    public string spriteName;
+    string mSpriteName;
+
+    // A sprite of placeholder art (no prefab) is named after its object until the code names it.
+    public string spriteName
+    {
+        get { return mSpriteName ?? (gameObject.IsPlaceholder ? name : null); }
+        set { mSpriteName = value; }
+    }
 }
 
 public class UITexture : UIBasicSprite

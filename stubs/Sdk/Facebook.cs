@@ -99,6 +99,7 @@ namespace Facebook.Unity
         {
             CheckInit();
             Dictionary<string, object> d = new Dictionary<string, object> { { "postId", sUser["id"] + "_" + (++sPosts) } };
+            UnityEngine.Debug.Log("Facebook: shared " + contentURL + " as post " + d["postId"]);
             if (callback != null) callback(new Result(d, null));
         }
 

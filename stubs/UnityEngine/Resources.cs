@@ -83,6 +83,13 @@ namespace UnityEngine
             GameObject go = new GameObject(name, false);
             go.mInScene = false;
             go.IsPlaceholder = true;
+            // parts of the prefab the code relies on without looking them up: Prefabs/<path>.txt lines "child/path Component"
+            TextAsset parts = LoadText("Prefabs/" + path);
+            foreach (string line in parts == null ? new string[0] : parts.text.Split('\n'))
+            {
+                string[] f = line.Trim().Split(' ');
+                if (f.Length == 2) go.transform.FindPath(f[0], true).gameObject.AddComponent(Type.GetType(f[1]));
+            }
             sCache["prefab:" + path] = go;
             return go;
         }

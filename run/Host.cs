@@ -16,7 +16,7 @@ namespace BeldeVia.Run
 
         public bool Quit { get; private set; }
 
-        // Starts the game server stand-in on loopback, unless the setting BELDEVIA_SERVER points at another host.
+        // Starts the game server stand-in on loopback, unless the setting BELDEVIA_SERVER points at another host or at a port already served.
         public void StartServer()
         {
             string setting = Environment.GetEnvironmentVariable("BELDEVIA_SERVER");
@@ -32,7 +32,16 @@ namespace BeldeVia.Run
                 port = int.Parse(setting.Substring(colon + 1));
             }
             mServer = new GameServer();
-            mServer.Start(port);
+            try
+            {
+                mServer.Start(port);
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                // another host's server already listens there: this game plays on it too
+                mServer = null;
+                return;
+            }
             GameLoginManager.ServerAddress = "127.0.0.1:" + mServer.Port;
         }
 
@@ -75,8 +84,6 @@ namespace BeldeVia.Run
                     return Send(arg, "OnPress", false);
                 case "input":
                     return DoInput(arg);
-                case "tween":
-                    return Tween(arg);
                 case "show":
                     return Show();
                 case "quit":
@@ -88,7 +95,7 @@ namespace BeldeVia.Run
                     }
                     return "bye";
                 default:
-                    return "unknown command: " + cmd + " (frames N, click NAME, press NAME, release NAME, input NAME TEXT, tween NAME, show, quit)";
+                    return "unknown command: " + cmd + " (frames N, click NAME, press NAME, release NAME, input NAME TEXT, show, quit)";
             }
         }
 
@@ -128,6 +135,11 @@ namespace BeldeVia.Run
                 }
             }
             bool named = parts.Length > 1 && windows.Exists(w => w.name == parts[0]);
+            GameObject model = named ? null : FindModel(path);
+            if (model != null)
+            {
+                return model;
+            }
             foreach (GameObject wnd in windows)
             {
                 if (wnd.IsPlaceholder && (!named || wnd.name == parts[0]))
@@ -135,6 +147,36 @@ namespace BeldeVia.Run
                     string rest = parts.Length > 1 && wnd.name == parts[0] ? path.Substring(parts[0].Length + 1) : path;
                     Transform t = Helper.Find(wnd.transform, rest, false);
                     return t != null ? t.gameObject : null;
+                }
+            }
+            return null;
+        }
+
+        // A tappable 3D model in the scene (one with a collider), as NGUI's UICamera sends taps to scene colliders too.
+        // Units are named <resID>_<serial>, so "1" is the first model of role 1.
+        private static GameObject FindModel(string name)
+        {
+            Queue<Transform> queue = new Queue<Transform>();
+            foreach (GameObject root in EngineHost.Roots)
+            {
+                if (root.activeSelf && root != Singleton<UIManager>.Instance.UIRoot)
+                {
+                    queue.Enqueue(root.transform);
+                }
+            }
+            while (queue.Count > 0)
+            {
+                Transform t = queue.Dequeue();
+                if ((t.name == name || t.name.StartsWith(name + "_")) && Get<Collider>(t.gameObject) != null)
+                {
+                    return t.gameObject;
+                }
+                for (int i = 0; i < t.childCount; i++)
+                {
+                    if (t.GetChild(i).gameObject.activeSelf)
+                    {
+                        queue.Enqueue(t.GetChild(i));
+                    }
                 }
             }
             return null;
@@ -148,7 +190,8 @@ namespace BeldeVia.Run
                 return "not found: " + path;
             }
             Collider collider = Get<Collider>(go);
-            if (collider != null && !collider.enabled)
+            UIButton button = Get<UIButton>(go);
+            if (collider != null && !collider.enabled || button != null && button.enabled && !button.isEnabled)
             {
                 return "disabled: " + path;
             }
@@ -162,18 +205,6 @@ namespace BeldeVia.Run
                 go.SendMessage(message, value);
             }
             Track();
-            return string.Empty;
-        }
-
-        // Plays the intro tween that the missing art has on a placeholder object (e.g. WndPvpVictory/Sprite_Victory).
-        private string Tween(string path)
-        {
-            GameObject go = Find(path);
-            if (go == null || !go.IsPlaceholder)
-            {
-                return "no placeholder: " + path;
-            }
-            go.GetComponent<TweenScale>().PlayForward();
             return string.Empty;
         }
 
@@ -198,6 +229,12 @@ namespace BeldeVia.Run
             foreach (GameObject wnd in Windows())
             {
                 Print(sb, wnd.transform, 0);
+            }
+            // the models in the scene: the role shown in the main city, the units of a battle
+            foreach (Unit u in Singleton<UnitManager>.Instance.UnitList)
+            {
+                sb.Append("Unit ").Append(u.UnitType.ToString().Substring(4)).Append(' ').Append(u.ResID);
+                sb.Append(u.EquipWeapon != null ? " weapon " + u.EquipWeapon.Entity.ResID : string.Empty).Append('\n');
             }
             return sb.ToString().TrimEnd('\n');
         }

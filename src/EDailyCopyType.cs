@@ -4,7 +4,7 @@ namespace BeldeVia
     {
         NoramlTask,
         SpecialTask,
-        Diamond,
-        Guns
+        Diamond = NoramlTask,
+        Guns = NoramlTask
     }
 }

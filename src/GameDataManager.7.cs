@@ -146,7 +146,7 @@ namespace BeldeVia
         public uint PlayerExp { get { return mPlayerExp; } set { mPlayerExp = value; } }
         public uint PlayerAchievementCoin { get { return mPlayerAchievementCoin; } set { mPlayerAchievementCoin = value; } }
         public uint PlayerPvpCoin { get { return mPlayerPvpCoin; } set { mPlayerPvpCoin = value; } }
-        public string PlayerName { get { return mPlayerName; } set { mPlayerName = value; PlayerPrefs.SetString("PlayerName", value); } }
+        public string PlayerName { get { return mPlayerName; } set { mPlayerName = value; PlayerPrefs.SetString("PlayerName", value); Singleton<MsgManager>.Instance.SendMessage(new Message("RefreshPlayerName")); Singleton<MsgManager>.Instance.SendMessage(new Message("RefreshWndMenu")); } }
         public RoleDataEntity CurRole { get { return mCurRole; } }
         public RoleDataEntity TeachRole { get { return mTeachRole; } }
         public RoleDataEntity TempRole { get; set; }

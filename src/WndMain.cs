@@ -110,17 +110,17 @@ namespace BeldeVia
 
         public UISprite Sprite_LotteryLock
         {
-            get { return null; }
+            get { return Sprite("Sprite_LotteryLock"); }
         }
 
         public UISprite Sprite_EquipLock
         {
-            get { return null; }
+            get { return Sprite("Sprite_EquipLock"); }
         }
 
         public UISprite Sprite_BackpackLock
         {
-            get { return null; }
+            get { return Sprite("Sprite_BackpackLock"); }
         }
 
         public UIWidget Widget_Award

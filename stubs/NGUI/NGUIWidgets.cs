@@ -37,7 +37,13 @@ public class UIWidget : UIRect
 {
     public Color color = Color.white;
     public int width = 100;
-    public int height = 100;
+    int mHeight = 100;
+
+    public virtual int height
+    {
+        get { return mHeight; }
+        set { mHeight = value; }
+    }
 
     public override float alpha
     {
@@ -92,6 +98,17 @@ public class UILabel : UIWidget
     {
         get { return mText; }
         set { mText = value ?? ""; }
+    }
+
+    // A ResizeHeight label is as tall as its lines (NGUI's default 16 px font); so is one of placeholder art.
+    public override int height
+    {
+        get
+        {
+            bool resize = overflowMethod == Overflow.ResizeHeight || overflowMethod == Overflow.ResizeFreely || gameObject.IsPlaceholder;
+            return resize ? mText.Split('\n').Length * 16 : base.height;
+        }
+        set { base.height = value; }
     }
 
     // Characters cut from the front to fit; without font metrics every text fits.

@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine): data files from <app>/Resources, placeholders for missing art.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -83,15 +85,54 @@ namespace UnityEngine
             GameObject go = new GameObject(name, false);
             go.mInScene = false;
             go.IsPlaceholder = true;
-            // parts of the prefab the code relies on without looking them up: Prefabs/<path>.txt lines "child/path Component"
+            // the parts of the prefab the code relies on without making them: Prefabs/<path>.txt
             TextAsset parts = LoadText("Prefabs/" + path);
             foreach (string line in parts == null ? new string[0] : parts.text.Split('\n'))
             {
-                string[] f = line.Trim().Split(' ');
-                if (f.Length == 2) go.transform.FindPath(f[0], true).gameObject.AddComponent(Type.GetType(f[1]));
+                if (line.Trim() == "complete") go.IsPlaceholder = false;
+                else if (line.Trim().Length > 0) Build(go, line.Trim().Split(new char[] { ' ' }, 3));
             }
             sCache["prefab:" + path] = go;
             return go;
+        }
+
+        // "complete" (last) makes no more children on lookup; "child/path Type" adds a component; "child/path Type.field value" sets its field (or property) to a value or "@part,@part..."
+        static void Build(GameObject root, string[] f)
+        {
+            int dot = f.Length == 3 ? f[1].LastIndexOf('.') : f[1].Length;
+            Component c = (Component)Part(root, f[0] + ":" + f[1].Substring(0, dot));
+            if (f.Length < 3) return;
+            FieldInfo field = c.GetType().GetField(f[1].Substring(dot + 1));
+            PropertyInfo prop = field == null ? c.GetType().GetProperty(f[1].Substring(dot + 1)) : null;
+            if (prop != null)
+            {
+                prop.SetValue(c, Convert.ChangeType(f[2], prop.PropertyType, CultureInfo.InvariantCulture));
+                return;
+            }
+            object value = f[2];
+            if (f[2].StartsWith("@"))
+            {
+                string[] refs = f[2].Substring(1).Split(new string[] { ",@" }, StringSplitOptions.None);
+                Array a = Array.CreateInstance(field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType, refs.Length);
+                for (int i = 0; i < refs.Length; i++) a.SetValue(Part(root, refs[i]), i);
+                value = field.FieldType.IsArray ? a : a.GetValue(0);
+            }
+            else if (field.FieldType != typeof(string)) value = Convert.ChangeType(f[2], field.FieldType, CultureInfo.InvariantCulture);
+            field.SetValue(c, value);
+        }
+
+        // "child/path" is that child, "child/path:Type" its component (made if missing)
+        static Object Part(GameObject root, string spec)
+        {
+            string[] p = spec.Split(':');
+            GameObject go = root.transform.FindPath(p[0], true).gameObject;
+            if (p.Length == 1) return go;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = a.GetType(p[1]);
+                if (t != null) return go.GetComponent(t);
+            }
+            return null;
         }
     }
 }

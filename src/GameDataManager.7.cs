@@ -12,7 +12,7 @@ namespace BeldeVia
         public const int MaxTeachStep = 17;
         public const int ChapterIncludeLevelNum = 5;
         public static readonly string[] PlayerPropIDs = { "SP01", "SP02", "SP03" };
-        public static readonly string[] PlayerProItemMapIds = { "501", "502", "503" };
+        public static readonly string[] PlayerProItemMapIds = { "73", "74", "75" };
         public static readonly string[] QualityIconStr = { "ui_zb_kuang_1", "ui_zb_kuang_2", "ui_zb_kuang_3", "ui_zb_kuang_4", "ui_zb_kuang_5", "ui_zb_kuang_6" };
         public static string[] DiamondPaySDKNum = new string[0];
         public static uint[] DiamondPayNums = new uint[0];
@@ -269,6 +269,12 @@ namespace BeldeVia
                         break;
                 }
             }
+            // A type the save names no weapon for ("NULL") takes its first owned weapon.
+            Predicate<WeaponDataEntity> owned = w => mWeaponLocks[mWeapons.IndexOf(w)] == 0;
+            mCurSpeedWeapon = mCurSpeedWeapon ?? mSpeedWeapons.Find(owned);
+            mCurScopeWeapon = mCurScopeWeapon ?? mScopeWeapons.Find(owned);
+            mCurSnipeWeapon = mCurSnipeWeapon ?? mSnipeWeapons.Find(owned);
+            mCurNearWeapon = mCurNearWeapon ?? mNearWeapons.Find(owned);
         }
 
         public bool GetNewRoleOrWeaponMark(NewMarkType type, string id)

@@ -122,7 +122,7 @@ namespace BeldeVia.Tests
         [Fact]
         public void TheProfileShowsLevelAndRankAndTheLadderTellsWhatARankNeeds()
         {
-            using (GameProcess game = new GameProcess().PastTutorial().WithInt("PlayerExp", 350).WithString("CurScopeWeaponID", "WQ02001"))
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("PlayerExp", 350))
             {
                 string output = game.Run(Account("click WndAccount/Button_ScopeWeapon", "frames 5", "show", "click WndAccountPlayerInfo/Button_Military",
                     "frames 5", "show", "click WndAccountMilitary/Button_Rank_3", "show"));

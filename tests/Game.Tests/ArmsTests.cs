@@ -43,16 +43,14 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
-        public void EquippingTheScopeRifleFillsItsSlotInTheWeaponScreen()
+        public void TheOwnedScopeRifleFillsItsSlotInTheWeaponScreenAsEquipped()
         {
             using (GameProcess game = City())
             {
                 string output = game.Run("frames 300", "click WndMain/Button_Weapon", "frames 5", "show",
-                    "click WndWeapons/Button_ScopeWeapon", "frames 5", "click WndWeaponInfo/Button_Equip", "frames 5",
-                    "click WndWeaponList/Button_Return", "frames 5", "show");
-                int equipped = output.IndexOf("Sprite_ScopeWeapon [ui_weapon_WQ02001]", StringComparison.Ordinal);
-                Assert.Contains("Sprite_ScopeWeapon [ui_lb_3]", output.Substring(0, equipped));
+                    "click WndWeapons/Button_ScopeWeapon", "frames 5", "show");
                 Assert.Contains("Sprite_ScopeWeapon [ui_weapon_WQ02001]", Last(output, "WndWeapons"));
+                Assert.Contains("Button_Equip (button disabled)", Last(output, "WndWeaponInfo"));
                 Assert.DoesNotContain("Exception", output);
             }
         }

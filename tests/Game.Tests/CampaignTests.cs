@@ -305,5 +305,47 @@ namespace BeldeVia.Tests
                 Assert.Contains("Label_Victory_Gold \"0\"", output);
             }
         }
+
+        [Fact]
+        public void AWinWhoseExpDropReachesANewRankShowsThePlayerUpgrade()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("PlayerExp", 250))
+            {
+                string output = game.Run(Then(StartLevel1, "press WndCombat/Button_Attack", "frames 900", "show",
+                    "click WndPlayerUpgrade/Button_Ok", "frames 5", "click WndSettlement_Victory/Sprite_Main", "frames 300", "show"));
+                Assert.Contains("Label_GoodsCount \"x50\"", Last(output, "WndSettlement_Victory"));
+                Assert.Contains("Sprite_RankIcon [ui_rank_2]", Last(output, "WndPlayerUpgrade"));
+                string town = Last(output, "WndMenu");
+                Assert.Contains("Label_Level \"Lv.2\"", town);
+                Assert.Contains("Label_Exp \"300/600\"", town);
+            }
+        }
+
+        [Fact]
+        public void TheSuperOfferInBattleShowsEachOfItsThreeProps()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run(Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5",
+                    "click WndBuyStrategyProp/Button_SuperBuy", "frames 5", "show", "click WndGetGoods_Money/Button_Ok", "frames 5", "show",
+                    "click WndGetGoods_Money/Button_Ok", "frames 5", "show"));
+                Assert.Contains("Label_GoodsName \"1000041MedKit\"", output);
+                Assert.Contains("Label_GoodsName \"1000041AmmoPack\"", output);
+                Assert.Contains("Label_GoodsName \"1000041AirStrike\"", output);
+                Assert.Contains("Label_GoodsNum \"+4\"", output);
+            }
+        }
+
+        [Fact]
+        public void TheBackpackPropTabListsSweepTicketsAndBattleProps()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("SweepTimes", 3).WithInt("PlayerPropNums_0", 2))
+            {
+                string output = game.Run("frames 300", "click WndMain/Button_Equip", "frames 30", "click WndBackpackMain/Button_Backpack", "frames 30",
+                    "click WndBackpack/Button_Tab_Prop", "frames 30", "show");
+                Assert.Matches("Sprite_icon \\[ui_icon_sweepticket\\]\\s+Label_level \"\"\\s+Label_amount \"3\"", output);
+                Assert.Matches("Sprite_icon \\[ui_icon_SP01\\]\\s+Label_level \"\"\\s+Label_amount \"2\"", output);
+            }
+        }
     }
 }

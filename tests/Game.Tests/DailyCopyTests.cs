@@ -101,7 +101,7 @@ namespace BeldeVia.Tests
         [Fact]
         public void UnlockingATeamSlotCostsDiamondsAndLiftsItsLock()
         {
-            using (GameProcess game = Game().WithString("CurScopeWeaponID", "WQ02001"))
+            using (GameProcess game = Game())
             {
                 string output = game.Run(Commands(Open("Button_DailyCopy", 2), new[] { "click WndDailyCopyOfEquip/Sprite_WeaponType_1", "frames 5", "click WndPromptBox/Button_Ok", "frames 5", "show" }));
                 Assert.Equal("250", Label(output, "Label_Diamond"));

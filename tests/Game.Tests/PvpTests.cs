@@ -13,12 +13,11 @@ namespace BeldeVia.Tests
 {
     public class PvpTests
     {
-        // A save past the tutorial whose story progress unlocks the arena (PLAYER.PVPUnlockLevelID 3),
-        // with a speed and a scope weapon picked (the resource battle's attack team fights with them).
+        // A save past the tutorial whose story progress unlocks the arena (PLAYER.PVPUnlockLevelID 3).
         static GameProcess Game()
         {
             return new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 3)
-                .WithString("CurSpeedWeaponID", "WQ12003").WithString("CurScopeWeaponID", "WQ02001");
+                .WithString("CurSpeedWeaponID", "WQ12003");
         }
 
         // Today's daily resets already done, so a save's attempt counts are kept.
@@ -329,6 +328,18 @@ namespace BeldeVia.Tests
                 Assert.Matches("Label_RankValue \"1015\"\\s+Label_Result \"\u590d\u4ec7\u6210\u529f\"", Block(revenge, "WndPVPResRecord"));
                 Assert.Equal("1015", Label(revenge, "WndPvpResMain", "Label_RankNum"));
                 Assert.Equal("150", Label(revenge, "WndMenu", "Label_PvpCoin"));
+            }
+        }
+
+        // A new player has picked no scope weapon: the attack team's scope role fights with the owned scope rifle.
+        [Fact]
+        public void AFreshPlayerPastTheTutorialWinsAResourceBattle()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run(Commands(ToBase, SetDefence, Match, Shoot, new[] { "show" }));
+                Assert.Contains("Unit LocalPlayer 2 weapon WQ02001", output);
+                Assert.Equal("1030", Label(output, "WndPvpResVictory", "Label_RankValue"));
             }
         }
 

@@ -27,7 +27,7 @@ namespace BeldeVia.Tests
 
             string arena;
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 3)
-                .WithString("CurSpeedWeaponID", "WQ12003").WithString("CurScopeWeaponID", "WQ02001"))
+                .WithString("CurSpeedWeaponID", "WQ12003"))
             {
                 arena = game.Run("frames 300", "click WndMain/Button_Pvp", "frames 30", "click WndPvpMain/Button_Option_0", "frames 300",
                     "click WndPvpRanking/Button_Defend", "frames 30", "show", "click WndPvpRankingDefend/Button_Return", "frames 10",

@@ -11,6 +11,11 @@ using Xunit;
 
 namespace BeldeVia.Tests
 {
+    [CollectionDefinition("Alone", DisableParallelization = true)]
+    public class AloneCollection
+    {
+    }
+
     public class PvpTests
     {
         // A save past the tutorial whose story progress unlocks the arena (PLAYER.PVPUnlockLevelID 3).
@@ -303,34 +308,6 @@ namespace BeldeVia.Tests
             }
         }
 
-        [Fact]
-        public void ADefenceLostToAnotherPlayerCanBeAvenged()
-        {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            using (GameProcess defender = Game())
-            using (GameProcess attacker = Game())
-            using (Player a = new Player(defender, port))
-            {
-                a.Play(Commands(ToBase, SetDefence, new[] { "show" }));
-                using (Player b = new Player(attacker, port))
-                {
-                    string fight = b.Play(Commands(ToBase, SetDefence, Match, Shoot, new[] { "show" }));
-                    Assert.Equal("1030", Label(fight, "WndPvpResVictory", "Label_RankValue"));
-                }
-                string log = a.Play("click WndPvpResMain/Button_Result", "frames 30", "click WndPVPResRecord/Button_Defenselog", "frames 5", "show");
-                Assert.Equal("you defence lose", Label(log, "WndPVPResRecord", "Label_Result"));
-                Assert.Contains("Button_Revenge (button)", Block(log, "WndPVPResRecord"));
-                string revenge = a.Play(Commands(new[] { "click WndPVPResRecord/Grid_DefenseRecord/ItemPvpResHistory/Button_Revenge", "frames 400" }, Shoot, ResContinue,
-                    new[] { "click WndPvpResMain/Button_Result", "frames 30", "click WndPVPResRecord/Button_Attacklog", "frames 5", "show" }));
-                Assert.Matches("Label_RankValue \"1015\"\\s+Label_Result \"\u590d\u4ec7\u6210\u529f\"", Block(revenge, "WndPVPResRecord"));
-                Assert.Equal("1015", Label(revenge, "WndPvpResMain", "Label_RankNum"));
-                Assert.Equal("150", Label(revenge, "WndMenu", "Label_PvpCoin"));
-            }
-        }
-
         // A new player has picked no scope weapon: the attack team's scope role fights with the owned scope rifle.
         [Fact]
         public void AFreshPlayerPastTheTutorialWinsAResourceBattle()
@@ -397,6 +374,39 @@ namespace BeldeVia.Tests
                     mProcess.Kill();
                 }
                 mProcess.Dispose();
+            }
+        }
+
+        // Two hosts share one server here: run alone, so that the load of the other tests does not shift its fight.
+        [Collection("Alone")]
+        public class TwoPlayers
+        {
+            [Fact]
+            public void ADefenceLostToAnotherPlayerCanBeAvenged()
+            {
+                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                int port = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+                using (GameProcess defender = Game())
+                using (GameProcess attacker = Game())
+                using (Player a = new Player(defender, port))
+                {
+                    a.Play(Commands(ToBase, SetDefence, new[] { "show" }));
+                    using (Player b = new Player(attacker, port))
+                    {
+                        string fight = b.Play(Commands(ToBase, SetDefence, Match, Shoot, new[] { "show" }));
+                        Assert.Equal("1030", Label(fight, "WndPvpResVictory", "Label_RankValue"));
+                    }
+                    string log = a.Play("click WndPvpResMain/Button_Result", "frames 30", "click WndPVPResRecord/Button_Defenselog", "frames 5", "show");
+                    Assert.Equal("you defence lose", Label(log, "WndPVPResRecord", "Label_Result"));
+                    Assert.Contains("Button_Revenge (button)", Block(log, "WndPVPResRecord"));
+                    string revenge = a.Play(Commands(new[] { "click WndPVPResRecord/Grid_DefenseRecord/ItemPvpResHistory/Button_Revenge", "frames 400" }, Shoot, ResContinue,
+                        new[] { "click WndPvpResMain/Button_Result", "frames 30", "click WndPVPResRecord/Button_Attacklog", "frames 5", "show" }));
+                    Assert.Matches("Label_RankValue \"1015\"\\s+Label_Result \"\u590d\u4ec7\u6210\u529f\"", Block(revenge, "WndPVPResRecord"));
+                    Assert.Equal("1015", Label(revenge, "WndPvpResMain", "Label_RankNum"));
+                    Assert.Equal("150", Label(revenge, "WndMenu", "Label_PvpCoin"));
+                }
             }
         }
     }

@@ -217,12 +217,12 @@ namespace BeldeVia
 
         public static byte[] ConvertStringToByteArrayForProtocolBuffer(string s)
         {
-            return Encoding.UTF8.GetBytes(s ?? string.Empty);
+            return PB.Helper.ConvertStringToByteArrayForProtocolBuffer(s);
         }
 
         public static string ConvertByteArrayToStringForProtocolBuffer(byte[] bytes)
         {
-            return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes);
+            return PB.Helper.ConvertByteArrayToStringForProtocolBuffer(bytes);
         }
 
         public static DateTime ConvertTimeStampToDate(long seconds)

@@ -15,16 +15,9 @@ namespace BeldeVia.Tests
             "frames 900", "click WndTeach/Button_End", "frames 30"
         };
 
-        private static string[] Then(string[] first, params string[] commands)
-        {
-            List<string> all = new List<string>(first);
-            all.AddRange(commands);
-            return all.ToArray();
-        }
-
         private static string[] Account(params string[] commands)
         {
-            return Then(new string[] { "frames 300", "click WndMenu/Button_Head", "frames 5" }, commands);
+            return GameProcess.Then(new string[] { "frames 300", "click WndMenu/Button_Head", "frames 5" }, commands);
         }
 
         // The output from the last listing of that window on.
@@ -39,7 +32,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess())
             {
-                string output = game.Run(Then(Tutorial, "show"));
+                string output = game.Run(GameProcess.Then(Tutorial, "show"));
                 Assert.Contains("TeachLevelStep_6", output);
                 Assert.Contains("WndLogin\n  Widget_Login\n  Input_ID", output);
                 Assert.DoesNotContain("WndTeach", output.Substring(output.IndexOf("WndLogin")));
@@ -51,7 +44,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess())
             {
-                string output = game.Run(Then(Tutorial, "input WndLogin/Input_ID Hero", "click WndLogin/Button_Login", "frames 300", "show"));
+                string output = game.Run(GameProcess.Then(Tutorial, "input WndLogin/Input_ID Hero", "click WndLogin/Button_Login", "frames 300", "show"));
                 Assert.Contains("WndMain", output);
                 Assert.Contains("Label_Name \"Hero\"", output);
                 Assert.Contains("Label_Level \"Lv.0\"", output);

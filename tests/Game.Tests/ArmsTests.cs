@@ -34,14 +34,6 @@ namespace BeldeVia.Tests
         private static readonly string[] ToEquipment = { "frames 300", "click WndMain/Button_Equip", "frames 5", "click WndBackpackMain/Button_EquipLevelUp", "frames 5" };
         private static readonly string[] ToBackpack = { "frames 300", "click WndMain/Button_Equip", "frames 5", "click WndBackpackMain/Button_Backpack", "frames 5" };
 
-        private static string[] Then(string[] start, params string[] commands)
-        {
-            string[] all = new string[start.Length + commands.Length];
-            start.CopyTo(all, 0);
-            commands.CopyTo(all, start.Length);
-            return all;
-        }
-
         [Fact]
         public void TheOwnedScopeRifleFillsItsSlotInTheWeaponScreenAsEquipped()
         {
@@ -60,7 +52,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City())
             {
-                string output = game.Run(Then(ToSpeedWeapons, "click WndWeaponList/ItemWeapon_WQ19001/Sprite_Select", "frames 5",
+                string output = game.Run(GameProcess.Then(ToSpeedWeapons, "click WndWeaponList/ItemWeapon_WQ19001/Sprite_Select", "frames 5",
                     "click WndWeaponInfo/Button_Buy", "frames 5", "show"));
                 Assert.Contains("Label_GoodsName \"Gatling\"", Last(output, "WndGetGoods_Weapon"));
                 Assert.Contains("Label_Diamond \"100\"", Last(output, "WndMenu"));
@@ -77,7 +69,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City())
             {
-                string output = game.Run(Then(ToSpeedWeapons, "click WndWeaponInfo/Button_UpLV", "frames 5",
+                string output = game.Run(GameProcess.Then(ToSpeedWeapons, "click WndWeaponInfo/Button_UpLV", "frames 5",
                     "click WndWeaponUpLv/Button_UpLv", "frames 5", "show"));
                 string up = Last(output, "WndWeaponUpLv");
                 Assert.Contains("Label_Damage \"80\"", up);
@@ -127,10 +119,10 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|101|0|3", "2|201|0|1"))
             {
-                string output = game.Run(Then(ToEquipment, "click WndEquipReplace/ItemBeEquip/Sprite_Icon", "frames 5",
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/ItemBeEquip/Sprite_Icon", "frames 5",
                     "click WndEquipDetail/Button_action2", "frames 5"));
                 Assert.DoesNotContain("Exception", output);
-                output = game.Run(Then(ToEquipment, "show"));
+                output = game.Run(GameProcess.Then(ToEquipment, "show"));
                 string wnd = Last(output, "WndEquipReplace");
                 string slot = wnd.Substring(wnd.IndexOf("Child1", StringComparison.Ordinal));
                 Assert.StartsWith("Child1\n      mHuJia", slot.Replace("\r", string.Empty));
@@ -144,7 +136,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|101|0|3", "2|201|0|1"))
             {
-                string output = game.Run(Then(ToEquipment, "click WndEquipReplace/ItemBeEquip/Sprite_Icon", "frames 5",
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/ItemBeEquip/Sprite_Icon", "frames 5",
                     "click WndEquipDetail/Button_action1", "frames 5",
                     "click WndEquipIntensify/Grid_backage/ItemARawEquip/ItemBeEquip/Sprite_Icon", "frames 5",
                     "click WndEquipIntensify/Sprite_Intensify", "frames 5", "show", "click WndEquipUpSuccess/Button_black", "frames 5", "show"));
@@ -161,7 +153,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|103|0|3"))
             {
-                string output = game.Run(Then(ToEquipment, "click WndEquipReplace/Button_Compose", "frames 5",
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/Button_Compose", "frames 5",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[0]/Sprite_Icon",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[1]/Sprite_Icon",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[2]/Sprite_Icon", "frames 5",
@@ -179,7 +171,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("6|601|0|3"))
             {
-                string output = game.Run(Then(ToBackpack, "click WndBackpack1/Button_Tab_Chip", "frames 5",
+                string output = game.Run(GameProcess.Then(ToBackpack, "click WndBackpack1/Button_Tab_Chip", "frames 5",
                     "click WndBackpack1/ItemBackpack/Button_detail", "frames 5", "click WndEquipDetail/Button_action", "frames 5", "show",
                     "click WndGetGoods_Equip/Button_Ok", "click WndBackpack1/Button_Tab_Equipment", "frames 5", "show"));
                 Assert.Contains("Label_ItemName_0 \"Equip 5\"", Last(output, "WndGetGoods_Equip"));
@@ -194,7 +186,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|101|0|3", "2|201|0|1"))
             {
-                string output = game.Run(Then(ToBackpack, "click WndBackpack1/Button_Tab_Equipment", "frames 5",
+                string output = game.Run(GameProcess.Then(ToBackpack, "click WndBackpack1/Button_Tab_Equipment", "frames 5",
                     "click WndBackpack1/ItemBackpack/Button_detail", "frames 5", "click WndEquipDetail/Button_action1", "frames 5", "show"));
                 Assert.Contains("Label_GoodsNum \"+150\"", Last(output, "WndGetGoods_Money"));
                 Assert.Contains("Label_Gold \"5150\"", Last(output, "WndMenu"));
@@ -209,7 +201,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|101|0|1", "2|201|0|1"))
             {
-                string output = game.Run(Then(ToEquipment, "click WndEquipReplace/Button_Handbook", "frames 5",
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/Button_Handbook", "frames 5",
                     "click WndEquipSuitHandbook/Button_Get", "frames 5", "show"));
                 Assert.Contains("Label_GoodsNum \"+20\"", Last(output, "WndGetGoods_Money"));
                 Assert.Contains("Label_Diamond \"320\"", Last(output, "WndMenu"));
@@ -222,7 +214,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City().WithInt("PlayerGold", 100))
             {
-                string output = game.Run(Then(ToSpeedWeapons, "click WndWeaponInfo/Button_UpLV", "frames 5",
+                string output = game.Run(GameProcess.Then(ToSpeedWeapons, "click WndWeaponInfo/Button_UpLV", "frames 5",
                     "click WndWeaponUpLv/Button_UpLv", "frames 5", "show"));
                 Assert.Contains("Label_Content \"1040017\"", Last(output, "WndPromptBox"));
                 Assert.Contains("Label_Damage \"60\"", Last(output, "WndWeaponUpLv"));
@@ -236,7 +228,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City())
             {
-                string output = game.Run(Then(ToSpeedWeapons, "click WndWeaponInfo/Button_UpLV", "frames 5",
+                string output = game.Run(GameProcess.Then(ToSpeedWeapons, "click WndWeaponInfo/Button_UpLV", "frames 5",
                     "click WndWeaponUpLv/Button_UpLv", "frames 5", "click WndWeaponUpLv/Button_UpLv", "frames 5", "show"));
                 string up = Last(output, "WndWeaponUpLv");
                 Assert.Contains("Label_Damage \"100\"", up);
@@ -251,7 +243,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City().WithInt("PlayerDiamond", 10))
             {
-                string output = game.Run(Then(ToSpeedWeapons, "click WndWeaponList/ItemWeapon_WQ19001/Sprite_Select", "frames 5",
+                string output = game.Run(GameProcess.Then(ToSpeedWeapons, "click WndWeaponList/ItemWeapon_WQ19001/Sprite_Select", "frames 5",
                     "click WndWeaponInfo/Button_Buy", "frames 5", "show"));
                 Assert.Contains("WndPromptBox", output);
                 Assert.DoesNotContain("WndGetGoods_Weapon", output);
@@ -267,13 +259,13 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|103|0|3"))
             {
-                string output = game.Run(Then(ToEquipment, "click WndEquipReplace/Button_Compose", "frames 5",
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/Button_Compose", "frames 5",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[0]/Sprite_Icon",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[1]/Sprite_Icon", "frames 5", "show"));
                 string two = Last(output, "WndEquipCompose");
                 Assert.Contains("Sprite_Compose (button disabled)", two);
                 Assert.Contains("Label_gold \"0\"", two);
-                output = game.Run(Then(ToEquipment, "click WndEquipReplace/Button_Compose", "frames 5",
+                output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/Button_Compose", "frames 5",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[0]/Sprite_Icon",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[1]/Sprite_Icon",
                     "click WndEquipCompose/Grid_backage/ItemARawEquip/ItemBeEquip[2]/Sprite_Icon", "frames 5", "show"));
@@ -288,7 +280,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("6|601|0|2"))
             {
-                string output = game.Run(Then(ToBackpack, "click WndBackpack1/Button_Tab_Chip", "frames 5",
+                string output = game.Run(GameProcess.Then(ToBackpack, "click WndBackpack1/Button_Tab_Chip", "frames 5",
                     "click WndBackpack1/ItemBackpack/Button_detail", "frames 5", "show"));
                 string detail = Last(output, "WndEquipDetail");
                 Assert.Contains("Label_ComposeNum \"(2/3)\"", detail);
@@ -301,7 +293,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|101|0|1"))
             {
-                string output = game.Run(Then(ToEquipment, "click WndEquipReplace/Button_Handbook", "frames 5",
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/Button_Handbook", "frames 5",
                     "click WndEquipSuitHandbook/Button_Get", "frames 5", "show"));
                 Assert.Contains("Button_Get (button disabled)", Last(output, "WndEquipSuitHandbook"));
                 Assert.DoesNotContain("WndGetGoods_Money", output);
@@ -314,14 +306,14 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = City("1|101|0|3", "4|401|0|1"))
             {
-                string[] toBatch = Then(ToBackpack, "click WndBackpack1/Button_Tab_Equipment", "frames 5",
+                string[] toBatch = GameProcess.Then(ToBackpack, "click WndBackpack1/Button_Tab_Equipment", "frames 5",
                     "click WndBackpack1/ItemBackpack/Button_detail", "frames 5", "click WndEquipDetail/Button_action2", "frames 5",
                     "click WndBackpack1/Toggle_White", "click WndBackpack1/Toggle_Purple", "click WndBackpack1/Button_SaleSelected", "frames 5");
-                string output = game.Run(Then(toBatch, "show", "click WndPromptBox/Button_Cancel", "frames 5", "show"));
+                string output = game.Run(GameProcess.Then(toBatch, "show", "click WndPromptBox/Button_Cancel", "frames 5", "show"));
                 Assert.Contains("Label_Content \"1000071\"", Last(output, "WndPromptBox"));
                 Assert.Contains("[ui_equip_4]", Last(output, "WndBackpack1"));
                 Assert.Contains("Label_Gold \"5000\"", Last(output, "WndMenu"));
-                output = game.Run(Then(toBatch, "click WndPromptBox/Button_Ok", "frames 5", "show"));
+                output = game.Run(GameProcess.Then(toBatch, "click WndPromptBox/Button_Ok", "frames 5", "show"));
                 string bag = Last(output, "WndBackpack1");
                 Assert.DoesNotContain("[ui_equip_4]", bag);
                 Assert.DoesNotContain("[ui_equip_1]", bag);

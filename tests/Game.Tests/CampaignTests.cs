@@ -13,14 +13,6 @@ namespace BeldeVia.Tests
             "click WndLevelReady/Button_Start", "frames 200"
         };
 
-        private static string[] Then(string[] first, params string[] more)
-        {
-            string[] all = new string[first.Length + more.Length];
-            first.CopyTo(all, 0);
-            more.CopyTo(all, first.Length);
-            return all;
-        }
-
         private static string[] StartLevel(int index)
         {
             string[] s = (string[])StartLevel1.Clone();
@@ -66,7 +58,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "show", "press WndCombat/Button_Attack", "frames 900", "show",
+                string output = game.Run(GameProcess.Then(StartLevel1, "show", "press WndCombat/Button_Attack", "frames 900", "show",
                     "click WndSettlement_Victory/Sprite_Main", "frames 300", "show", "click WndMain/Button_Level", "frames 30", "show"));
                 Assert.Contains("Label_TargetContent \"Level 1  [ff0000]0[-]/4\"", output);
                 Assert.Contains("Label_Victory_Gold \"40\"", output);
@@ -84,7 +76,7 @@ namespace BeldeVia.Tests
             {
                 string[] start = (string[])StartLevel1.Clone();
                 start[5] = "click WndLevelReady/Button_WeaponSwitch_1#1";
-                string output = game.Run(Then(start, "show", "click WndLevelReady/Button_Start", "frames 200", "show"));
+                string output = game.Run(GameProcess.Then(start, "show", "click WndLevelReady/Button_Start", "frames 200", "show"));
                 Assert.Contains("Sprite_Select_1#1 [ui_bp_tabbtn_selected]", output);
                 Assert.Contains("Unit LocalPlayer 1 weapon WQ02001", Last(output, "WndCombat"));
             }
@@ -95,7 +87,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "frames 1800", "show", "click WndRevive/Button_Back", "frames 30", "show",
+                string output = game.Run(GameProcess.Then(StartLevel1, "frames 1800", "show", "click WndRevive/Button_Back", "frames 30", "show",
                     "click WndSettlement_Fail/Sprite_Continue", "frames 300", "show"));
                 Assert.Contains("Label_Blood \"0/600\"", output);
                 Assert.Contains("WndRevive", output);
@@ -127,7 +119,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "frames 1800", "click WndRevive/Button_Relive", "frames 60", "show",
+                string output = game.Run(GameProcess.Then(StartLevel1, "frames 1800", "click WndRevive/Button_Relive", "frames 60", "show",
                     "press WndCombat/Button_Attack", "frames 900", "click WndSettlement_Victory/Sprite_Main", "frames 300", "show"));
                 Assert.Contains("Label_Blood \"600/600\"", output);
                 string town = Last(output, "WndMenu");
@@ -141,7 +133,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "frames 1800", "click WndRevive/Button_Relive", "frames 2300", "show",
+                string output = game.Run(GameProcess.Then(StartLevel1, "frames 1800", "click WndRevive/Button_Relive", "frames 2300", "show",
                     "click WndRevive/Button_Relive", "frames 60", "show",
                     "click WndCombat/Button_Pause", "click WndLevelPause/Button_Back", "click WndPromptBox/Button_Ok", "frames 300", "show"));
                 Assert.Contains("Label_CostNum \"10\"", Last(output, "WndRevive"));
@@ -155,7 +147,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5", "show",
+                string output = game.Run(GameProcess.Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5", "show",
                     "click WndBuyStrategyProp/Button_CommonBuy", "frames 5", "click WndGetGoods_Money/Button_Ok", "frames 5", "show",
                     "click WndCombat/Widget_Props/Button_PropAddHp", "frames 30", "show",
                     "click WndCombat/Button_Pause", "click WndLevelPause/Button_Back", "click WndPromptBox/Button_Ok", "frames 300", "show"));
@@ -172,7 +164,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "press WndCombat/Button_Attack", "frames 60", "release WndCombat/Button_Attack", "frames 60",
+                string output = game.Run(GameProcess.Then(StartLevel1, "press WndCombat/Button_Attack", "frames 60", "release WndCombat/Button_Attack", "frames 60",
                     "click WndCombat/Button_Pause", "frames 5", "show", "click WndLevelPause/Button_Continue", "frames 5",
                     "click WndCombat/Button_Pause", "click WndLevelPause/Button_Back", "frames 5", "show",
                     "click WndPromptBox/Button_Ok", "frames 300", "show"));
@@ -191,7 +183,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 2).WithInt("LevelLock_1", 0).WithInt("LevelLock_2", 0))
             {
-                string output = game.Run(Then(StartLevel(2), "press WndCombat/Button_Attack", "frames 1200", "release WndCombat/Button_Attack", "show",
+                string output = game.Run(GameProcess.Then(StartLevel(2), "press WndCombat/Button_Attack", "frames 1200", "release WndCombat/Button_Attack", "show",
                     "click WndAdvertisement/Button_BuyAd#2", "frames 30", "click WndSettlement_Victory/Sprite_Main", "frames 300", "show"));
                 Assert.Contains("WndAdvertisement", output);
                 string town = Last(output, "WndMenu");
@@ -205,7 +197,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 1).WithInt("LevelLock_1", 0))
             {
-                string output = game.Run(Then(StartLevel(1), "frames 1800", "click WndRevive/Button_Back", "frames 30", "show",
+                string output = game.Run(GameProcess.Then(StartLevel(1), "frames 1800", "click WndRevive/Button_Back", "frames 30", "show",
                     "click WndRecommendWeapon/Button_Buy", "frames 300", "show"));
                 Assert.Contains("WndRecommendWeapon", output);
                 Assert.Contains("Label_Spend \"200\"", output);
@@ -220,7 +212,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "frames 1800", "click WndRevive/Button_Back", "frames 30", "show",
+                string output = game.Run(GameProcess.Then(StartLevel1, "frames 1800", "click WndRevive/Button_Back", "frames 30", "show",
                     "click WndSettlement_Fail/Sprite_Weapon", "frames 300", "show"));
                 Assert.Contains("WndSettlement_Fail", output);
                 Assert.Contains("WndMenu", Last(output, "WndWeapons"));
@@ -262,7 +254,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("PlayerPower", 2).WithInt("PlayerPowerLastTime_H", 1000000))
             {
-                string output = game.Run(Then(StartLevel1, "show"));
+                string output = game.Run(GameProcess.Then(StartLevel1, "show"));
                 Assert.Contains("Label_Content \"1000034\"", output);
                 Assert.DoesNotContain("WndCombat", output);
                 Assert.Contains("Label_Power \"2/60\"", output);
@@ -289,7 +281,7 @@ namespace BeldeVia.Tests
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 4).WithInt("LevelLock_1", 0)
                 .WithInt("LevelLock_2", 0).WithInt("LevelLock_3", 0).WithInt("LevelLock_4", 0))
             {
-                string output = game.Run(Then(StartLevel(4), "show", "press WndCombat/Button_Attack", "frames 1200", "show"));
+                string output = game.Run(GameProcess.Then(StartLevel(4), "show", "press WndCombat/Button_Attack", "frames 1200", "show"));
                 Assert.Contains("Label_TargetContent \"Level 5\"", output);
                 Assert.Contains("Label_Victory_Gold \"80\"", output);
             }
@@ -300,7 +292,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 2).WithInt("LevelLock_1", 0).WithInt("LevelLock_2", 0))
             {
-                string output = game.Run(Then(StartLevel(2), "frames 1200", "show"));
+                string output = game.Run(GameProcess.Then(StartLevel(2), "frames 1200", "show"));
                 Assert.Contains("WndSettlement_Victory", output);
                 Assert.Contains("Label_Victory_Gold \"0\"", output);
             }
@@ -311,7 +303,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("PlayerExp", 250))
             {
-                string output = game.Run(Then(StartLevel1, "press WndCombat/Button_Attack", "frames 900", "show",
+                string output = game.Run(GameProcess.Then(StartLevel1, "press WndCombat/Button_Attack", "frames 900", "show",
                     "click WndPlayerUpgrade/Button_Ok", "frames 5", "click WndSettlement_Victory/Sprite_Main", "frames 300", "show"));
                 Assert.Contains("Label_GoodsCount \"x50\"", Last(output, "WndSettlement_Victory"));
                 Assert.Contains("Sprite_RankIcon [ui_rank_2]", Last(output, "WndPlayerUpgrade"));
@@ -326,7 +318,7 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5",
+                string output = game.Run(GameProcess.Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5",
                     "click WndBuyStrategyProp/Button_SuperBuy", "frames 5", "show", "click WndGetGoods_Money/Button_Ok", "frames 5", "show",
                     "click WndGetGoods_Money/Button_Ok", "frames 5", "show"));
                 Assert.Contains("Label_GoodsName \"1000041MedKit\"", output);

@@ -43,15 +43,6 @@ namespace BeldeVia.Tests
         }
 
         // The last listing of the window in the output.
-        static string Section(string output, string window)
-        {
-            output = "\n" + output;
-            int at = output.LastIndexOf("\n" + window + "\n");
-            Assert.True(at >= 0, window + " not shown");
-            Match next = Regex.Match(output.Substring(at + 1), "\n[^ ]");
-            return next.Success ? output.Substring(at, next.Index + 1) : output.Substring(at);
-        }
-
         static readonly string[] ToCity = { "frames 300", "show" };
 
         [Fact]
@@ -194,7 +185,7 @@ namespace BeldeVia.Tests
                 cmds.AddRange(Open("Button_DailyCopy", 1));
                 cmds.AddRange(new[] { "click WndDailyCopyOfDiamond/Button_Begin", "frames 5", "show" });
                 string output = game.Run(cmds.ToArray());
-                Assert.Equal("1000023", Label(Section(output, "WndPromptBox"), "Label_Content"));
+                Assert.Equal("1000023", Label(GameProcess.Block(output, "WndPromptBox"), "Label_Content"));
                 Assert.Equal("270", Label(output, "Label_Diamond"));
             }
         }
@@ -219,7 +210,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run(Commands(Open("Button_DailyCopy", 2), SetTeam, new[] { "click WndDailyCopyOfEquip/Sprite_EquipModule_ArrowRight",
                     "click WndDailyCopyOfEquip/Button_Begin", "frames 100", "show" }));
-                Assert.Equal("1000037", Label(Section(output, "WndPromptBox"), "Label_Content"));
+                Assert.Equal("1000037", Label(GameProcess.Block(output, "WndPromptBox"), "Label_Content"));
                 Assert.DoesNotContain("WndCombat", output);
             }
         }
@@ -230,7 +221,7 @@ namespace BeldeVia.Tests
             using (GameProcess game = Game())
             {
                 string output = game.Run(Commands(Open("Button_DailyCopy", 1), new[] { "click WndDailyCopyOfDiamond/Button_Close", "frames 30", "show" }));
-                Assert.Contains("Label_Title \"ZDBN\"", Section(output, "WndDailyCopy"));
+                Assert.Contains("Label_Title \"ZDBN\"", GameProcess.Block(output, "WndDailyCopy"));
             }
         }
 
@@ -241,7 +232,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run("frames 300", "click WndMain/Button_Task", "frames 30", "click WndTask/Button_Task_Project#1", "frames 30",
                     "click WndDailyTask/ItemDailyTask[6]/Sprite_Go", "frames 30", "show");
-                Assert.Contains("Label_CopyTitle \"LSXD\"", Section(output, "WndDailyCopyOfEquip"));
+                Assert.Contains("Label_CopyTitle \"LSXD\"", GameProcess.Block(output, "WndDailyCopyOfEquip"));
             }
         }
     }

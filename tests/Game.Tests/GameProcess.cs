@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
+using System.Text.RegularExpressions;
+using System.Collections.Generic;
 
 namespace BeldeVia.Tests
 {
@@ -46,6 +49,24 @@ namespace BeldeVia.Tests
                 }
                 return output.Result + err.Result;
             }
+        }
+
+        // The commands of a start followed by more.
+        public static string[] Then(string[] first, params string[] more)
+        {
+            List<string> all = new List<string>(first);
+            all.AddRange(more);
+            return all.ToArray();
+        }
+
+        // The last shown block of that window in the output: its line and the indented lines under it.
+        public static string Block(string output, string window)
+        {
+            output = "\n" + output;
+            int at = output.LastIndexOf("\n" + window + "\n");
+            Assert.True(at >= 0, window + " not shown");
+            Match next = Regex.Match(output.Substring(at + 1), "\n[^ ]");
+            return next.Success ? output.Substring(at, next.Index + 1) : output.Substring(at);
         }
 
         public void Dispose()

@@ -60,19 +60,10 @@ namespace BeldeVia.Tests
         }
 
         // The last listing of the window.
-        static string Block(string output, string window)
-        {
-            output = "\n" + output;
-            int at = output.LastIndexOf("\n" + window + "\n");
-            Assert.True(at >= 0, window + " not shown");
-            Match next = Regex.Match(output.Substring(at + 1), "\n[^ ]");
-            return next.Success ? output.Substring(at, next.Index + 1) : output.Substring(at);
-        }
-
         // The text of that label in the last listing of the window.
         static string Label(string output, string window, string name)
         {
-            MatchCollection m = Regex.Matches(Block(output, window), " " + name + " \"([^\"]*)\"");
+            MatchCollection m = Regex.Matches(GameProcess.Block(output, window), " " + name + " \"([^\"]*)\"");
             Assert.True(m.Count > 0, name + " not shown in " + window);
             return m[m.Count - 1].Groups[1].Value;
         }
@@ -80,7 +71,7 @@ namespace BeldeVia.Tests
         // The sprite name of that object in the last listing of the window (empty when it has none).
         static string Sprite(string output, string window, string name)
         {
-            Match m = Regex.Match(Block(output, window), "\n *" + name + "( \\[([^\\]]*)\\])?\n");
+            Match m = Regex.Match(GameProcess.Block(output, window), "\n *" + name + "( \\[([^\\]]*)\\])?\n");
             Assert.True(m.Success, name + " not shown in " + window);
             return m.Groups[2].Value;
         }
@@ -136,9 +127,9 @@ namespace BeldeVia.Tests
                     "click WndPvpRanking/Button_Regulation", "frames 5", "show" }));
                 Assert.Equal("Rival 2", Label(output, "WndPvpHistoryRanking", "Label_Name"));
                 Assert.Equal("Win", Label(output, "WndPvpHistoryRanking", "Label_Result"));
-                Assert.Matches("Label_Name \"Player123\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1000064 2\"", Block(output, "WndPvpMatchRanking"));
-                Assert.Matches("Label_Name \"Rival 2\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1000064 6\"", Block(output, "WndPvpMatchRanking"));
-                Assert.Matches("Label_Id \"1-10\"\\s+Label_Award \"Diamond x100\"", Block(output, "WndPvpRegulation"));
+                Assert.Matches("Label_Name \"Player123\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1000064 2\"", GameProcess.Block(output, "WndPvpMatchRanking"));
+                Assert.Matches("Label_Name \"Rival 2\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1000064 6\"", GameProcess.Block(output, "WndPvpMatchRanking"));
+                Assert.Matches("Label_Id \"1-10\"\\s+Label_Award \"Diamond x100\"", GameProcess.Block(output, "WndPvpRegulation"));
             }
         }
 
@@ -234,7 +225,7 @@ namespace BeldeVia.Tests
                     "click WndPvpResMain/Button_Result", "frames 30", "show", "click WndPvpResMain/Button_Rank", "frames 30", "show" }));
                 Assert.Equal("Rival 2", Label(output, "WndPVPResRecord", "Label_Name"));
                 Assert.Equal("you win", Label(output, "WndPVPResRecord", "Label_Result"));
-                string board = Block(output, "WndPvpResLeaderBoard");
+                string board = GameProcess.Block(output, "WndPvpResLeaderBoard");
                 Assert.Matches("Label_Name \"Rival 1\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1140007 1\"", board);
                 Assert.Matches("Label_Ranking \"1140007 2\"\\s+Sprite_DuanWei[^\\n]*\\s+Label_RankValue \"1030\"", board);
             }
@@ -400,11 +391,11 @@ namespace BeldeVia.Tests
                     }
                     string log = a.Play("click WndPvpResMain/Button_Result", "frames 30", "click WndPVPResRecord/Button_Defenselog", "frames 5", "show");
                     Assert.Equal("you defence lose", Label(log, "WndPVPResRecord", "Label_Result"));
-                    Assert.Contains("Button_Revenge (button)", Block(log, "WndPVPResRecord"));
+                    Assert.Contains("Button_Revenge (button)", GameProcess.Block(log, "WndPVPResRecord"));
                     string revenge = a.Play(Commands(new[] { "click WndPVPResRecord/Grid_DefenseRecord/ItemPvpResHistory/Button_Revenge", "frames 400" }, Shoot, ResContinue,
                         new[] { "click WndPvpResMain/Button_Result", "frames 30", "click WndPVPResRecord/Button_Attacklog", "frames 5", "show" }));
                     // the revenge fight itself may go either way: its record is what the job leaves
-                    Assert.Contains("Label_Result \"\u590d\u4ec7\u6210\u529f\"", Block(revenge, "WndPVPResRecord"));
+                    Assert.Contains("Label_Result \"\u590d\u4ec7\u6210\u529f\"", GameProcess.Block(revenge, "WndPVPResRecord"));
                 }
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text;
 using BeldeVia.Deploy;
 using LitJson;
 using UnityEngine;

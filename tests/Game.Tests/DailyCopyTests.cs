@@ -129,6 +129,20 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void SecondDifficultyOfTheDiamondAndKillMonsterCopiesCanBeChosen()
+        {
+            using (GameProcess game = Game())
+            {
+                string output = game.Run(Commands(Open("Button_DailyCopy", 1), new[] { "click WndDailyCopyOfDiamond/ItemDailyCopyOfDiamond[1]/Button_ToSelectThis" },
+                    Fight("WndDailyCopyOfDiamond", 1200), new[] { "show" }));
+                Assert.Equal("x12", Label(output, "Label_GoodsCount"));
+                output = game.Run(Commands(Open("Button_ChristmasCopy", 1), new[] { "click WndDailyCopyOfKillMonsterGetSpecialCoin/ItemDailyCopyOfKillMonsterGetSpecialCoin[1]/Button_ToSelectThis" },
+                    Fight("WndDailyCopyOfKillMonsterGetSpecialCoin", 1500), new[] { "show" }));
+                Assert.Equal("x24", Label(output, "Label_GoodsCount"));
+            }
+        }
+
+        [Fact]
         public void KillBossCopyPaysCoinsPerHitAndDropsItsItem()
         {
             using (GameProcess game = Game())

@@ -156,6 +156,18 @@ namespace BeldeVia.Tests
             }
         }
 
+        [Fact]
+        public void EquipmentAndKillBossCopiesCanBeReplayedAfterTheirLastStage()
+        {
+            using (GameProcess game = Game().WithInt("NextDailyCopyOfEquipToBeChallenged", 2).WithInt("NextDailyCopyOfKillBossGetSpecialCoinToBeChallenged", 2))
+            {
+                game.Run(Commands(Open("Button_DailyCopy", 2), SetTeam, Fight("WndDailyCopyOfEquip", 3000), new[] { "click WndSettlement_Victory/Sprite_Main" }, ToCity,
+                    Open("Button_ChristmasCopy", 0), Fight("WndDailyCopyOfKillBossGetSpecialCoin", 2500), new[] { "click WndSettlement_Victory/Sprite_Main" }, ToCity));
+                Assert.Contains("WndCombat", game.Run(Commands(Open("Button_DailyCopy", 2), new[] { "click WndDailyCopyOfEquip/Button_Begin", "frames 100", "show" })));
+                Assert.Contains("WndCombat", game.Run(Commands(Open("Button_ChristmasCopy", 0), new[] { "click WndDailyCopyOfKillBossGetSpecialCoin/Button_Begin", "frames 100", "show" })));
+            }
+        }
+
         static string[] DiamondRun()
         {
             return Commands(Open("Button_DailyCopy", 1), Fight("WndDailyCopyOfDiamond", 1200), new[] { "click WndSettle_Clear/Sprite_Main", "frames 300" });

@@ -394,7 +394,7 @@ namespace BeldeVia
             var isLSXD = LevelManager.Instance.LevelType.Equals(ELevelType.ELT_LSXD);
             var isZDBN = LevelManager.Instance.LevelType.Equals(ELevelType.ELT_ZDBN);
             var isWuJin = LevelManager.Instance.LevelType.Equals(ELevelType.ELT_WuJin);
-            if (isLSXD || isZDBN || isWuJin)
+            if (isLSXD || isZDBN || isWuJin || LevelManager.Instance.LevelType.Equals(ELevelType.ELT_KillBossGetSpecialCoin) || LevelManager.Instance.LevelType.Equals(ELevelType.ELT_KillMonsterGetSpecialCoin))
             {
                 EDailyCopyStartConsumingType StartConsumingType = EDailyCopyStartConsumingType.diamond;
                 uint StartConsumingQuantity = 0;

@@ -168,6 +168,18 @@ namespace BeldeVia.Tests
             }
         }
 
+        [Fact]
+        public void KillMonsterAndKillBossCopiesChargeTheirEntryGold()
+        {
+            using (GameProcess game = Game())
+            {
+                string output = game.Run(Commands(Open("Button_ChristmasCopy", 1), Fight("WndDailyCopyOfKillMonsterGetSpecialCoin", 1500), new[] { "click WndSettlement_Victory/Sprite_Main" }, ToCity));
+                Assert.Equal("4500", Label(output, "Label_Gold"));
+                output = game.Run(Commands(Open("Button_ChristmasCopy", 0), Fight("WndDailyCopyOfKillBossGetSpecialCoin", 2500), new[] { "click WndSettlement_Victory/Sprite_Main" }, ToCity));
+                Assert.Equal("4000", Label(output, "Label_Gold"));
+            }
+        }
+
         static string[] DiamondRun()
         {
             return Commands(Open("Button_DailyCopy", 1), Fight("WndDailyCopyOfDiamond", 1200), new[] { "click WndSettle_Clear/Sprite_Main", "frames 300" });

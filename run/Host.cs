@@ -17,7 +17,8 @@ namespace BeldeVia.Run
         public bool Quit { get; private set; }
 
         // Starts the game server stand-in on loopback, unless the setting BELDEVIA_SERVER points at another host or at a port already served.
-        public void StartServer()
+        // It keeps its state in GameServer.json of the save folder, so each save folder has its server; hosts that share it use the first one's.
+        public void StartServer(string prefsFolder)
         {
             string setting = Environment.GetEnvironmentVariable("BELDEVIA_SERVER");
             int port = 0;
@@ -32,6 +33,7 @@ namespace BeldeVia.Run
                 port = int.Parse(setting.Substring(colon + 1));
             }
             mServer = new GameServer();
+            mServer.StateFile = System.IO.Path.Combine(prefsFolder, "GameServer.json");
             try
             {
                 mServer.Start(port);

@@ -13,7 +13,7 @@ namespace BeldeVia.Run
                 prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BeldeVia");
             }
             Host host = new Host();
-            host.StartServer();
+            host.StartServer(prefs);
             host.Boot(prefs);
             string line;
             while (!host.Quit && (line = Console.ReadLine()) != null)

@@ -1,4 +1,4 @@
-// Stand-in for the game server (not part of the game): a plain in-memory server on loopback that answers each CH_* request with its HC_* reply.
+// Stand-in for the game server (not part of the game): a plain server on loopback that answers each CH_* request with its HC_* reply and can keep what it stores in a file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
 using PB;
 using ProtoBuf;
@@ -13,6 +14,7 @@ using ProtoBuf;
 namespace BeldeVia.Server
 {
     // Start(port) listens on 127.0.0.1 (port 0 picks a free one, see Port); Stop() closes everything.
+    // With StateFile set, Start reads back what the server stored there, and each request that changes it writes it again.
     // Arena and resource-battle opponents are the stored players; the first player to join finds five resident rivals made from his own line-up.
     public class GameServer
     {
@@ -29,14 +31,31 @@ namespace BeldeVia.Server
         private TcpListener mListener;
         private uint mNextDbId = 1;
         private uint mNextMailId = 1;
+        private string mSaved;
 
         public int Port { get; private set; }
+
+        public string StateFile;
+
+        // What StateFile holds: the players, the arena ladder by player id, the combat records and the next ids.
+        private class State
+        {
+            public List<ServerPlayer> Players;
+            public List<string> Ladder;
+            public List<item_combat> Combats;
+            public List<res_item_combat> ResCombats;
+            public uint NextDbId;
+            public uint NextMailId;
+        }
+
+        private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true, IgnoreReadOnlyProperties = true };
 
         public void Start(int port)
         {
             mListener = new TcpListener(IPAddress.Loopback, port);
             mListener.Start();
             Port = ((IPEndPoint)mListener.LocalEndpoint).Port;
+            if (StateFile != null && File.Exists(StateFile)) Load(File.ReadAllText(StateFile));
             Thread thread = new Thread(Accept);
             thread.IsBackground = true;
             thread.Start();
@@ -82,7 +101,11 @@ namespace BeldeVia.Server
                 while (CPackageTransceiver.ReadFrame(stream, out cmd, out body))
                 {
                     object reply;
-                    lock (mLock) reply = Handle(cmd, new MemoryStream(body), ref player);
+                    lock (mLock)
+                    {
+                        reply = Handle(cmd, new MemoryStream(body), ref player);
+                        Save();
+                    }
                     if (reply == null) break;
                     byte[] frame = CPackageTransceiver.Pack(cmd + 1, reply);
                     stream.Write(frame, 0, frame.Length);
@@ -93,6 +116,29 @@ namespace BeldeVia.Server
             }
             client.Close();
             lock (mClients) mClients.Remove(client);
+        }
+
+        private void Load(string text)
+        {
+            State state = JsonSerializer.Deserialize<State>(text, Json);
+            foreach (ServerPlayer x in state.Players) mPlayers[x.Id] = x;
+            mLadder.AddRange(state.Ladder.Select(Find));
+            mCombats.AddRange(state.Combats);
+            mResCombats.AddRange(state.ResCombats);
+            mNextDbId = state.NextDbId;
+            mNextMailId = state.NextMailId;
+            mSaved = text;
+        }
+
+        private void Save()
+        {
+            if (StateFile == null) return;
+            State state = new State { Players = mPlayers.Values.ToList(), Ladder = mLadder.Select(x => x.Id).ToList(), Combats = mCombats, ResCombats = mResCombats, NextDbId = mNextDbId, NextMailId = mNextMailId };
+            string text = JsonSerializer.Serialize(state, Json);
+            if (text == mSaved) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(StateFile));
+            File.WriteAllText(StateFile, text);
+            mSaved = text;
         }
 
         private object Handle(MSG_CMD cmd, Stream body, ref ServerPlayer session)

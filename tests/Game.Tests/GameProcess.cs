@@ -78,7 +78,7 @@ namespace BeldeVia.Tests
         public string RunHere(params string[] commands)
         {
             BeldeVia.Run.Host host = new BeldeVia.Run.Host();
-            host.StartServer();
+            host.StartServer(PrefsDir);
             host.Boot(PrefsDir);
             System.Text.StringBuilder output = new System.Text.StringBuilder();
             foreach (string c in commands)

@@ -41,18 +41,17 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
-        public void CloudSaveUploadedInSettingsIsRestoredByADownloadAfterGoldChanged()
+        public void CloudSaveUploadedInSettingsIsRestoredByADownloadAfterARestart()
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run(Play(
+                game.Run(Play(
                     "click WndMain/Button_Mail", Wait, "click WndMail/Button_Return", "frames 5",
-                    "click WndMain/Button_Set", "frames 5", "click WndSettingSet/Button_UpLoad", "click WndPromptBox/Button_Ok", Wait, "show",
-                    "click WndPromptBox/Button_Ok", "click WndSetting/Button_Return", "frames 5",
+                    "click WndMain/Button_Set", "frames 5", "click WndSettingSet/Button_UpLoad", "click WndPromptBox/Button_Ok", Wait));
+                string output = game.Run("frames 300",
                     "click WndMain/Button_Mail", Wait, "click WndMail/ItemMail", "frames 5", "click WndMailIntroduction/Button_Receive", Wait,
                     "click WndMail/Button_Return", "frames 5", "show",
-                    "click WndMain/Button_Save", "click WndMain/Button_Download", "click WndPromptBox/Button_Ok", Wait, "show"));
-                InOrder(output, "Label_Content \"1000056\"", "Label_Gold \"7000\"");
+                    "click WndMain/Button_Save", "click WndMain/Button_Download", "click WndPromptBox/Button_Ok", Wait, "show");
                 InOrder(output, "Label_Gold \"7000\"", "Label_Gold \"6000\"");
                 Assert.DoesNotContain("Exception", output);
             }

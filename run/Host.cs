@@ -123,20 +123,22 @@ namespace BeldeVia.Run
             return list;
         }
 
-        // The active object of that name (or path a/b/c) in the open windows; made under a placeholder window if absent.
+        // The active object of that name (or path a/b/c) in the open windows; made under a placeholder window if absent:
+        // the window a path names, or the newest when it names none. None if it is inactive or its window is not open.
         public GameObject Find(string path)
         {
             List<GameObject> windows = Windows();
             string[] parts = path.Split('/');
-            foreach (GameObject wnd in windows)
+            GameObject found = Look(windows, parts, false);
+            if (found != null)
             {
-                GameObject go = parts.Length > 1 && wnd.name == parts[0] ? FindPath(wnd, parts, 1) : FindPath(wnd, parts, 0);
-                if (go != null)
-                {
-                    return go;
-                }
+                return found;
             }
             bool named = parts.Length > 1 && windows.Exists(w => w.name == parts[0]);
+            if (Look(windows, parts, true) != null || parts.Length > 1 && !named && Look(windows, new[] { parts[0] }, true) == null)
+            {
+                return null;
+            }
             GameObject model = named ? null : FindModel(path);
             if (model != null)
             {
@@ -148,10 +150,30 @@ namespace BeldeVia.Run
                 {
                     string rest = parts.Length > 1 && wnd.name == parts[0] ? path.Substring(parts[0].Length + 1) : path;
                     Transform t = Helper.Find(wnd.transform, rest, false);
-                    return t != null ? t.gameObject : null;
+                    return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
                 }
             }
             return null;
+        }
+
+        // The object at that path in the open windows, first in the newest; with hidden, inactive ones too.
+        private static GameObject Look(List<GameObject> windows, string[] parts, bool hidden)
+        {
+            foreach (GameObject wnd in windows)
+            {
+                GameObject go = parts.Length > 1 && wnd.name == parts[0] ? FindPath(wnd, parts, 1, hidden) : FindPath(wnd, parts, 0, hidden);
+                if (go != null)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        // What a command answers when Find finds nothing: the object is inactive, or its window is not open.
+        private string Missing(string path)
+        {
+            return (Look(Windows(), path.Split('/'), true) != null ? "hidden: " : "not found: ") + path;
         }
 
         // A tappable 3D model in the scene (one with a collider), as NGUI's UICamera sends taps to scene colliders too.
@@ -189,7 +211,7 @@ namespace BeldeVia.Run
             GameObject go = Find(path);
             if (go == null)
             {
-                return "not found: " + path;
+                return Missing(path);
             }
             Collider collider = Get<Collider>(go);
             UIButton button = Get<UIButton>(go);
@@ -215,6 +237,10 @@ namespace BeldeVia.Run
             int space = arg.IndexOf(' ');
             string path = space < 0 ? arg : arg.Substring(0, space);
             GameObject go = Find(path);
+            if (go == null)
+            {
+                return Missing(path);
+            }
             UIInput input = go != null ? go.GetComponent<UIInput>() : null;
             if (input == null)
             {
@@ -283,18 +309,18 @@ namespace BeldeVia.Run
             return all.Length > 0 ? all[0] : null;
         }
 
-        private static GameObject FindPath(GameObject root, string[] parts, int from)
+        private static GameObject FindPath(GameObject root, string[] parts, int from, bool hidden)
         {
             Transform cur = root.transform;
             for (int i = from; i < parts.Length && cur != null; i++)
             {
-                cur = FindDeep(cur, parts[i]);
+                cur = FindDeep(cur, parts[i], hidden);
             }
             return cur != null && cur != root.transform ? cur.gameObject : null;
         }
 
-        // name, or name[k] for the k-th (from 0) active object of that name, as when a window lists several items
-        private static Transform FindDeep(Transform root, string name)
+        // name, or name[k] for the k-th (from 0) active object of that name, as when a window lists several items; with hidden, inactive ones too
+        private static Transform FindDeep(Transform root, string name, bool hidden)
         {
             int skip = 0;
             int open = name.EndsWith("]") ? name.LastIndexOf('[') : -1;
@@ -310,7 +336,7 @@ namespace BeldeVia.Run
                 for (int i = 0; i < t.childCount; i++)
                 {
                     Transform c = t.GetChild(i);
-                    if (!c.gameObject.activeSelf)
+                    if (!c.gameObject.activeSelf && !hidden)
                     {
                         continue;
                     }

@@ -334,7 +334,7 @@ namespace BeldeVia.Tests
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("SweepTimes", 3).WithInt("PlayerPropNums_0", 2))
             {
                 string output = game.Run("frames 300", "click WndMain/Button_Equip", "frames 30", "click WndBackpackMain/Button_Backpack", "frames 30",
-                    "click WndBackpack/Button_Tab_Prop", "frames 30", "show");
+                    "click WndBackpack1/Button_Tab_Prop", "frames 30", "show");
                 Assert.Matches("Sprite_icon \\[ui_icon_sweepticket\\]\\s+Label_level \"\"\\s+Label_amount \"3\"", output);
                 Assert.Matches("Sprite_icon \\[ui_icon_SP01\\]\\s+Label_level \"\"\\s+Label_amount \"2\"", output);
             }

@@ -26,5 +26,17 @@ namespace BeldeVia.Tests
                 Assert.Contains("Label_Diamond \"300\"", output);
             }
         }
+
+        // A command on a window that is not open, or on an inactive object, says so instead of making an object.
+        [Fact]
+        public void ACommandOnAWindowNotOpenOrOnAHiddenObjectSaysSo()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run("frames 300", "click NoSuchWindow/Button_X", "click WndMain/Widget_UploadAndDownload");
+                Assert.Contains("not found: NoSuchWindow/Button_X", output);
+                Assert.Contains("hidden: WndMain/Widget_UploadAndDownload", output);
+            }
+        }
     }
 }

@@ -260,6 +260,19 @@ namespace BeldeVia.Tests
             }
         }
 
+        // The upload and download buttons are in the panel that Button_Save shows and Button_SaveClose hides (Prefabs/WndMain.txt).
+        [Fact]
+        public void CloudSaveButtonsShowOnlyWithTheirPanel()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run("frames 300", "click WndMain/Button_UpLoad", "click WndMain/Button_Save", "click WndMain/Button_SaveClose", "click WndMain/Button_Download");
+                Assert.Contains("hidden: WndMain/Button_UpLoad", output);
+                Assert.DoesNotContain("hidden: WndMain/Button_SaveClose", output);
+                Assert.Contains("hidden: WndMain/Button_Download", output);
+            }
+        }
+
         [Fact]
         public void DownloadWithNothingStoredKeepsTheLocalSave()
         {

@@ -57,10 +57,45 @@ namespace BeldeVia.Tests
                 Assert.Contains("Label_GoodsName \"Gatling\"", Last(output, "WndGetGoods_Weapon"));
                 Assert.Contains("Label_Diamond \"100\"", Last(output, "WndMenu"));
                 string list = Last(output, "WndWeaponList");
-                string gatling = list.Substring(list.IndexOf("ItemWeapon_WQ19001", StringComparison.Ordinal));
+                string gatling = Row(list, "WQ19001");
                 Assert.Contains("Sprite_Equip", gatling);
                 Assert.DoesNotContain("Sprite_Lock", gatling);
                 Assert.Contains("Button_Equip (button disabled)", Last(output, "WndWeaponInfo"));
+            }
+        }
+
+        [Fact]
+        public void WeaponsPricedInAchievementOrArenaCoinsAreBoughtWithThoseCoins()
+        {
+            using (GameProcess game = City().WithInt("CurVipLevel", 2))
+            {
+                string output = game.Run("frames 300", "click WndMain/Button_Weapon", "frames 5", "click WndWeapons/Button_ScopeWeapon", "frames 5",
+                    "click WndWeaponList/ItemWeapon_WQ20001/Sprite_Select", "frames 5", "click WndWeaponInfo/Button_Buy", "frames 5", "show");
+                Assert.Contains("Label_AchievementCoin \"50\"", Last(output, "WndMenu"));
+                Assert.Contains("Button_Equip (button disabled)", Last(output, "WndWeaponInfo"));
+                output = game.Run("frames 300", "click WndMain/Button_Weapon", "frames 5", "click WndWeapons/Button_RemoteWeapon", "frames 5",
+                    "click WndWeaponList/ItemWeapon_WQ18002/Sprite_Select", "frames 5", "click WndWeaponInfo/Button_Buy", "frames 5", "show");
+                Assert.Contains("Label_GoodsName \"Heavy Sniper\"", Last(output, "WndGetGoods_Weapon"));
+                Assert.Contains("Label_PvpCoin \"20\"", Last(output, "WndMenu"));
+            }
+        }
+
+        [Fact]
+        public void WeaponsGotElsewhereOpenTheVipPageTheirDiscountBagOrTheSignIn()
+        {
+            using (GameProcess game = City())
+            {
+                string output = game.Run("frames 300", "click WndMain/Button_Weapon", "frames 5",
+                    "click WndWeapons/Button_ScopeWeapon", "frames 5", "click WndWeaponList/ItemWeapon_WQ20001/Sprite_Select", "frames 5",
+                    "click WndWeaponInfo/Button_Buy", "frames 5", "click WndWeaponList/Button_Return", "frames 5",
+                    "click WndWeapons/Button_NearWeapon", "frames 5", "click WndWeaponList/ItemWeapon_WQ17002/Sprite_Select", "frames 5",
+                    "click WndWeaponInfo/Button_Buy", "frames 5", "click WndWeaponList/Button_Return", "frames 5",
+                    "click WndWeapons/Button_SpeedWeapon", "frames 5", "click WndWeaponList/ItemWeapon_WQ03001/Sprite_Select", "frames 5",
+                    "click WndWeaponInfo/Button_Buy", "frames 5", "show");
+                Assert.Contains("Label_HeadTitle \"VIP2\"", Last(output, "WndVip"));
+                Assert.Contains("Label_Price \"3000\"", Last(output, "WndDiscountBag_WeaponRole"));
+                Assert.Contains("Label_Name#6 \"SMG\"", Last(output, "WndSign"));
+                Assert.Contains("Label_AchievementCoin \"100\"", Last(output, "WndMenu"));
             }
         }
 
@@ -248,7 +283,7 @@ namespace BeldeVia.Tests
                 Assert.Contains("WndPromptBox", output);
                 Assert.DoesNotContain("WndGetGoods_Weapon", output);
                 string list = Last(output, "WndWeaponList");
-                Assert.Contains("Sprite_Lock", list.Substring(list.IndexOf("ItemWeapon_WQ19001", StringComparison.Ordinal)));
+                Assert.Contains("Sprite_Lock", Row(list, "WQ19001"));
                 Assert.Contains("Button_Buy (button)", Last(output, "WndWeaponInfo"));
                 Assert.Contains("Label_Diamond \"10\"", Last(output, "WndMenu"));
             }
@@ -319,6 +354,14 @@ namespace BeldeVia.Tests
                 Assert.DoesNotContain("[ui_equip_1]", bag);
                 Assert.Contains("Label_Gold \"5200\"", Last(output, "WndMenu"));
             }
+        }
+
+        // The lines of one weapon of a printed weapon list, up to the next weapon (the SMG follows the Gatling).
+        private static string Row(string list, string weaponId)
+        {
+            int at = list.IndexOf("ItemWeapon_" + weaponId, StringComparison.Ordinal);
+            int next = list.IndexOf("ItemWeapon_", at + 1, StringComparison.Ordinal);
+            return list.Substring(at, (next < 0 ? list.Length : next) - at);
         }
 
         private static int Count(string text, string part)

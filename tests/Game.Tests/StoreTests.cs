@@ -77,6 +77,24 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void GoldBuysTheSupplyCrateAndTheMacheteBagWhosePageShowsTheWeapon()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run(Cmds(OpenStore, new[] { "click WndStoreHome/Sprite_Gold", "frames 5",
+                    "click WndDiamondGoldStore/ItemDiamondGoldStore_NormalGoods[2]/Button_PurchaseGoods", "frames 10", "show",
+                    "click WndGetGoods_Money/Button_Ok", "frames 5", "click WndGetGoods_Money/Button_Ok", "click WndDiamondGoldStore/Button_Return", "frames 5", "click WndStoreHome/Sprite_Sale", "frames 5",
+                    "click WndDiamondGoldStore/ItemDiamondGoldStore_DiscountBag[1]/Button_PurchaseGoods", "frames 5", "show",
+                    "click WndDiscountBag_WeaponRole/Button_Purchase", "frames 5", "click WndPromptBox/Button_Ok", "frames 10" }));
+                Assert.Contains("Label_GoodsNum \"+3\"", GameProcess.Block(output, "WndGetGoods_Money"));
+                Assert.Contains("Label_Gold \"3000\"", output);
+                Assert.Contains("ShowWeaponModelCamera", GameProcess.Block(output, "WndDiscountBag_WeaponRole"));
+                Assert.Contains("Label_GoodsName \"Machete\"", output);
+                Assert.Contains("Label_Gold \"0\"", output.Substring(output.LastIndexOf("WndMenu")));
+            }
+        }
+
+        [Fact]
         public void SpecialStoreSellsForEventCoins()
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("SpecialCoin", 60))

@@ -193,6 +193,21 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void TheMoneyPricedGiftBagAfterWinningLevelFourGrantsNothingWhenTheBillingAnswersUnpaid()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 3).WithInt("LevelLock_1", 0)
+                .WithInt("LevelLock_2", 0).WithInt("LevelLock_3", 0))
+            {
+                string output = game.Run(GameProcess.Then(StartLevel(3), "press WndCombat/Button_Attack", "frames 1200", "release WndCombat/Button_Attack", "show",
+                    "click WndAdvertisement/Button_BuyAd#1", "frames 30", "click WndSettlement_Victory/Sprite_Main", "frames 300", "show"));
+                Assert.Contains("Widget_Ad#1", GameProcess.Block(output, "WndAdvertisement"));
+                Assert.Contains("Billing ad_1: not paid", output);
+                Assert.Contains("Label_Diamond \"300\"", Last(output, "WndMenu"));
+                Assert.Contains("\"WQ04002_Lock\": 1", System.IO.File.ReadAllText(System.IO.Path.Combine(game.PrefsDir, "PlayerPrefs.json")));
+            }
+        }
+
+        [Fact]
         public void LosingLevelTwoRecommendsABetterWeaponWhoseBuyButtonOpensItsWeaponPage()
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 1).WithInt("LevelLock_1", 0))

@@ -788,7 +788,7 @@ namespace BeldeVia
 
             foreach (KeyValuePair<int, EquipmentDataEntity> kv in curEquiped[CurSelectedRoleID])
             {
-                if (kv.Value.SuitId!=null)
+                if (kv.Value.SuitId!=string.Empty)
                 {
                     if (SuitCount.ContainsKey(kv.Value.SuitId))
                     {

@@ -167,6 +167,19 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void EquipAllPutsOnTwoSuitlessPieces()
+        {
+            using (GameProcess game = City("3|301|0|1", "4|401|0|1"))
+            {
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/Button_EquipAll", "frames 5", "show"));
+                string slots = Last(output, "WndEquipReplace");
+                slots = slots.Substring(slots.IndexOf("Widget_beEquip", StringComparison.Ordinal));
+                Assert.Contains("[ui_equip_3]", slots);
+                Assert.Contains("[ui_equip_4]", slots);
+            }
+        }
+
+        [Fact]
         public void EnhancingArmorWithAHelmetRaisesItToPlusOneAndUsesTheHelmet()
         {
             using (GameProcess game = City("1|101|0|3", "2|201|0|1"))

@@ -122,6 +122,19 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void WinningLevelOneMakesTheFirstGrowUpTargetClaimable()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run(Play("click WndMain/Button_Level", "frames 30", "click WndLevel/Grid_Levels/ItemLevelChapter_0/Button_Level#0", "frames 30",
+                    "click WndLevelReady/Button_Start", "frames 200", "press WndCombat/Button_Attack", "frames 900", "click WndSettlement_Victory/Sprite_Main", "frames 300",
+                    "click WndMain/Button_Task", "frames 5", "click WndTask/Button_Task_Project#0", "frames 5", "click WndGrowUpTask/Button_Get", "frames 5", "show"));
+                Assert.Contains("Label_Gold \"7140\"", output);
+                Assert.Contains("Label_Diamond \"320\"", output);
+            }
+        }
+
+        [Fact]
         public void WatchingAVideoAdGivesTwoDiamonds()
         {
             using (GameProcess game = new GameProcess().PastTutorial())

@@ -49,6 +49,7 @@ namespace BeldeVia
 			if(lotteryTimesDir.ContainsKey(key))
 			{
 				lotteryTimesDir[key]=forceUpdate?forceUpdateVal:lotteryTimesDir[key]+1;
+				PlayerPrefs.SetInt("Lottery_"+key, lotteryTimesDir[key]);
 			}
 		}
 		

@@ -131,6 +131,17 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void TheLuckDrawCountIsKeptAfterARestart()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                game.Run("frames 300", "click WndMenu/Button_LuckDraw", "frames 5", "click WndLuckDraw/Button_seniorchest_btn_onetimes", "frames 10");
+                string output = game.Run("frames 300", "click WndMenu/Button_LuckDraw", "frames 5", "show");
+                Assert.Matches("Label_seniorchest_desc \"\\D*9\\D*\"", output);
+            }
+        }
+
+        [Fact]
         public void LowEnergyIsRefilledWithDiamonds()
         {
             using (GameProcess game = LowEnergy())

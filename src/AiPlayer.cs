@@ -67,6 +67,9 @@ namespace BeldeVia
             base.OnDead(killer);
             if (Camp == ECampType.EFT_Enemy && Singleton<GameStateManager>.Instance.CurStateType == EGameStateType.EGST_PvpState)
                 Singleton<MsgManager>.Instance.SendMessage(new Message("CMD_PVPVICTORY"));
+            // a beaten defender of a resource base yields the gold it holds
+            if (Camp == ECampType.EFT_Enemy && Singleton<GameStateManager>.Instance.CurStateType == EGameStateType.EGST_PvpResState)
+                Singleton<PvpResManager>.Instance.GetGold += kGoldPerLevel * (int)Math.Max(1u, mEntity.CurrentLevel);
         }
 
         // the resource-base defenders: gold collected every few hours, doubled while boosted

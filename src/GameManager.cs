@@ -76,6 +76,7 @@ namespace BeldeVia
             Singleton<LevelManager>.Instance.Destroy();
             Singleton<PvpManager>.Instance.Destroy();
             Singleton<PvpResManager>.Instance.Destroy();
+            Singleton<PvpResManager>.Instance.GetGold = 0;
             Singleton<MultiRoleManager>.Instance.Destroy();
             Singleton<SpawnerDropManager>.Instance.Destroy();
             Singleton<DropThingManager>.Instance.Destroy();

@@ -198,6 +198,18 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void EachWonResourceBattlePaysTheGoldOfTheDefenderBeaten()
+        {
+            using (GameProcess game = Game())
+            {
+                string[] fight = Commands(Match, Shoot, new[] { "show" }, ResContinue);
+                string output = game.Run(Commands(ToBase, SetDefence, fight, fight, new[] { "show" }));
+                Assert.Equal("500", Label(output, "WndPvpResVictory", "Label_Gold"));
+                Assert.Equal("6000", Label(output, "WndMenu", "Label_Gold"));
+            }
+        }
+
+        [Fact]
         public void ADefenderPaysGoldWhenCollectedAndDoubleWhenBoosted()
         {
             using (GameProcess game = Game())

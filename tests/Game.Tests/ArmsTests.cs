@@ -180,6 +180,21 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void ALevelTenNecklaceIsRefusedToALevelOneRole()
+        {
+            using (GameProcess game = City("7|701|0|1"))
+            {
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/ItemBeEquip/Sprite_Icon", "frames 5",
+                    "click WndEquipDetail/Button_action2", "frames 5", "show"));
+                string wnd = Last(output, "WndEquipReplace");
+                int slots = wnd.IndexOf("Widget_beEquip", StringComparison.Ordinal);
+                Assert.Contains("[ui_equip_7]", wnd.Substring(0, slots));
+                Assert.DoesNotContain("[ui_equip_7]", wnd.Substring(slots));
+                Assert.Contains("Label_Tip \"[DF2C2CFF]", wnd);
+            }
+        }
+
+        [Fact]
         public void EnhancingArmorWithAHelmetRaisesItToPlusOneAndUsesTheHelmet()
         {
             using (GameProcess game = City("1|101|0|3", "2|201|0|1"))

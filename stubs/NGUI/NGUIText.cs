@@ -8,10 +8,11 @@ public static class Localization
     static string sLanguage;
     public static string font;
 
-    // Selecting a language loads its "key = value" lines from Resources/<language> and keeps the choice in PlayerPrefs "Language", as NGUI does.
+    // Selecting a language loads its "key = value" lines from Resources/<language> and keeps the choice in PlayerPrefs "Language", as NGUI does;
+    // the first use selects the saved language ("en" when none is saved).
     public static string language
     {
-        get { return sLanguage; }
+        get { return sLanguage ?? (language = PlayerPrefs.GetString("Language", "en")); }
         set
         {
             if (sLanguage == value) return;
@@ -31,7 +32,7 @@ public static class Localization
     public static string Get(string key, bool warnIfMissing = true)
     {
         string val;
-        if (key != null && sTexts.TryGetValue(key, out val)) return val;
+        if (key != null && language != null && sTexts.TryGetValue(key, out val)) return val;
         return key;
     }
 }

@@ -91,7 +91,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run(Account("click WndAccountPlayerInfo/Button_Country", "show",
                     "click WndAccountPlayerInfo/Button_Country_0[1]", "frames 5", "show"));
-                Assert.Contains("Label_Title \"1300026\"", output);
+                Assert.Contains("Label_Title \"Asia\"", output);
                 Assert.Contains("icon [ui_flag_3]", output);
                 string after = Last(output, "WndAccountPlayerInfo");
                 Assert.Contains("Sprite_Country [ui_flag_2]", after);
@@ -107,7 +107,7 @@ namespace BeldeVia.Tests
                 string output = game.Run(Account("click WndAccountPlayerInfo/Button_Country", "click WndAccountPlayerInfo/Button_Country_0[1]",
                     "frames 5", "show", "click WndPromptBox/Button_Ok", "frames 300", "click WndAccountPlayerInfo/Button_Country",
                     "click WndAccountPlayerInfo/Button_Country_0[1]", "frames 300"));
-                Assert.Contains("WndPromptBox\n  Label_Title \"1140023\"\n  Label_Content \"1140024\"", output);
+                Assert.Contains("WndPromptBox\n  Label_Title \"Notice\"\n  Label_Content \"Cannot connect to the server. Please check your network and try again.\"", output);
                 Assert.Contains("\"CountryName\": \"China\"", System.IO.File.ReadAllText(System.IO.Path.Combine(game.PrefsDir, "PlayerPrefs.json")));
             }
         }
@@ -123,8 +123,8 @@ namespace BeldeVia.Tests
                 Assert.Contains("Label_RankIcon \"Sergeant\"", output);
                 Assert.Contains("Unit ShowPlayer 1 weapon WQ02001", output);
                 string current = output.Substring(output.IndexOf("\nWndAccountMilitary\n"));
-                Assert.Contains("Label_RankName \"Sergeant\"\n  Label_Condition \"1300023\"", current);
-                Assert.Contains("Label_RankName \"Captain\"\n  Label_Condition \"1300024\"", Last(output, "WndAccountMilitary"));
+                Assert.Contains("Label_RankName \"Sergeant\"\n  Label_Condition \"Rank reached\"", current);
+                Assert.Contains("Label_RankName \"Captain\"\n  Label_Condition \"250 more EXP needed\"", Last(output, "WndAccountMilitary"));
             }
         }
 
@@ -151,7 +151,7 @@ namespace BeldeVia.Tests
                 string output = game.Run(Account("click WndAccount/Button_WeaponType_2", "frames 30", "click WndAccountAchievement/Button_Get",
                     "frames 30", "click WndAccountAchievement/Button_Get", "frames 30", "show"));
                 Assert.Contains("Label_GoodsNum \"+10\"\n  Sprite_GoodsIcon [ui_common_icon_s_achievementcoin]", output);
-                Assert.Contains("Button_Get (button disabled)\n  Label_Get \"1150009\"", output);
+                Assert.Contains("Button_Get (button disabled)\n  Label_Get \"Claimed\"", output);
                 Assert.Contains("Label_AchievementCoin \"110\"", output);
                 Assert.Contains("Label_Diamond \"305\"", output);
             }
@@ -164,7 +164,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run(Account("click WndAccount/Button_WeaponType_2", "frames 30",
                     "click WndAccountAchievement/AccountAchievement_1/Sprite_Icon", "click WndAccountAchievement/Button_Get", "frames 30", "show"));
-                Assert.Contains("Label_AchievementName \"LAT_KillMonster\"", output);
+                Assert.Contains("Label_AchievementName \"Monster Slayer\"", output);
                 Assert.Contains("Label_Progress \"0/10\"", output);
                 Assert.Contains("Button_Get (button disabled)", output);
                 Assert.Contains("Label_AchievementCoin \"100\"", output);

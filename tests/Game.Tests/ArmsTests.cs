@@ -237,7 +237,7 @@ namespace BeldeVia.Tests
                 string output = game.Run(GameProcess.Then(ToBackpack, "click WndBackpack1/Button_Tab_Chip", "frames 5",
                     "click WndBackpack1/ItemBackpack/Button_detail", "frames 5", "click WndEquipDetail/Button_action", "frames 5", "show",
                     "click WndGetGoods_Equip/Button_Ok", "click WndBackpack1/Button_Tab_Equipment", "frames 5", "show"));
-                Assert.Contains("Label_ItemName_0 \"Equip 5\"", Last(output, "WndGetGoods_Equip"));
+                Assert.Contains("Label_ItemName_0 \"Equipment 5\"", Last(output, "WndGetGoods_Equip"));
                 string bag = Last(output, "WndBackpack1");
                 Assert.Contains("Sprite_icon [ui_equip_5]", bag);
                 Assert.DoesNotContain("[ui_equip_6]", bag);
@@ -279,7 +279,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run(GameProcess.Then(ToSpeedWeapons, "click WndWeaponInfo/Button_UpLV", "frames 5",
                     "click WndWeaponUpLv/Button_UpLv", "frames 5", "show"));
-                Assert.Contains("Label_Content \"1040017\"", Last(output, "WndPromptBox"));
+                Assert.Contains("Label_Content \"You don't have enough gold. Go to the store?\"", Last(output, "WndPromptBox"));
                 Assert.Contains("Label_Damage \"60\"", Last(output, "WndWeaponUpLv"));
                 Assert.Contains("Label_Gold \"100\"", Last(output, "WndMenu"));
                 Assert.DoesNotContain("WndWeaponLevelSuccess", output);
@@ -373,7 +373,7 @@ namespace BeldeVia.Tests
                     "click WndBackpack1/ItemBackpack/Button_detail", "frames 5", "click WndEquipDetail/Button_action2", "frames 5",
                     "click WndBackpack1/Toggle_White", "click WndBackpack1/Toggle_Purple", "click WndBackpack1/Button_SaleSelected", "frames 5");
                 string output = game.Run(GameProcess.Then(toBatch, "show", "click WndPromptBox/Button_Cancel", "frames 5", "show"));
-                Assert.Contains("Label_Content \"1000071\"", Last(output, "WndPromptBox"));
+                Assert.Contains("Label_Content \"Sell the selected items?\"", Last(output, "WndPromptBox"));
                 Assert.Contains("[ui_equip_4]", Last(output, "WndBackpack1"));
                 Assert.Contains("Label_Gold \"5000\"", Last(output, "WndMenu"));
                 output = game.Run(GameProcess.Then(toBatch, "click WndPromptBox/Button_Ok", "frames 5", "show"));

@@ -169,7 +169,7 @@ namespace BeldeVia.Tests
                     "click WndCombat/Button_Pause", "click WndLevelPause/Button_Back", "frames 5", "show",
                     "click WndPromptBox/Button_Ok", "frames 300", "show"));
                 Assert.Contains("WndLevelPause", output);
-                Assert.Contains("Label_Content \"1000042\"", output);
+                Assert.Contains("Label_Content \"Quit this level? Your progress in it will be lost.\"", output);
                 int collected = Number(Last(output, "WndLevelPause"), "Label_Gold");
                 Assert.True(collected > 0);
                 string town = Last(output, "WndMenu");
@@ -270,7 +270,7 @@ namespace BeldeVia.Tests
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("PlayerPower", 2).WithInt("PlayerPowerLastTime_H", 1000000))
             {
                 string output = game.Run(GameProcess.Then(StartLevel1, "show"));
-                Assert.Contains("Label_Content \"1000034\"", output);
+                Assert.Contains("Label_Content \"Not enough power. Get more power?\"", output);
                 Assert.DoesNotContain("WndCombat", output);
                 Assert.Contains("Label_Power \"2/60\"", output);
             }
@@ -284,7 +284,7 @@ namespace BeldeVia.Tests
                 string output = game.Run("frames 300", "click WndMain/Button_Level", "frames 30",
                     "click WndLevel/Grid_Levels/ItemLevelChapter_0/Button_Level#0", "frames 30",
                     "click WndLevelReady/Button_SweepOneTimes", "frames 30", "show");
-                Assert.Contains("Label_Content \"1000035\"", output);
+                Assert.Contains("Label_Content \"Not enough sweep tickets.\"", output);
                 Assert.DoesNotContain("WndSweepResult", output);
                 Assert.Contains("Label_Power \"60/60\"", output);
             }
@@ -336,9 +336,9 @@ namespace BeldeVia.Tests
                 string output = game.Run(GameProcess.Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5",
                     "click WndBuyStrategyProp/Button_SuperBuy", "frames 5", "show", "click WndGetGoods_Money/Button_Ok", "frames 5", "show",
                     "click WndGetGoods_Money/Button_Ok", "frames 5", "show"));
-                Assert.Contains("Label_GoodsName \"1000041MedKit\"", output);
-                Assert.Contains("Label_GoodsName \"1000041AmmoPack\"", output);
-                Assert.Contains("Label_GoodsName \"1000041AirStrike\"", output);
+                Assert.Contains("Label_GoodsName \"You got:Med Kit\"", output);
+                Assert.Contains("Label_GoodsName \"You got:Ammo Pack\"", output);
+                Assert.Contains("Label_GoodsName \"You got:Air Strike\"", output);
                 Assert.Contains("Label_GoodsNum \"+4\"", output);
             }
         }

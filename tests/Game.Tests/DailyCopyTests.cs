@@ -199,7 +199,7 @@ namespace BeldeVia.Tests
                 cmds.AddRange(new[] { "click WndDailyCopyOfDiamond/Button_Begin", "frames 5", "show", "click WndPromptBox/Button_Ok", "frames 5", "show",
                     "click WndDailyCopyOfDiamond/Button_Begin", "frames 100", "show" });
                 string output = game.Run(cmds.ToArray());
-                Assert.Contains("Label_Content \"1250023\"", output);
+                Assert.Contains("Label_Content \"Spend 20 ", output);
                 Assert.Contains("Label_Diamond \"298\"", output);
                 Assert.Contains("WndCombat", output.Substring(output.LastIndexOf("Label_Diamond \"298\"")));
             }
@@ -223,7 +223,7 @@ namespace BeldeVia.Tests
                 cmds.AddRange(Open("Button_DailyCopy", 1));
                 cmds.AddRange(new[] { "click WndDailyCopyOfDiamond/Button_Begin", "frames 5", "show" });
                 string output = game.Run(cmds.ToArray());
-                Assert.Equal("1000023", Label(GameProcess.Block(output, "WndPromptBox"), "Label_Content"));
+                Assert.Equal("No more purchases today.", Label(GameProcess.Block(output, "WndPromptBox"), "Label_Content"));
                 Assert.Equal("270", Label(output, "Label_Diamond"));
             }
         }
@@ -248,7 +248,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run(Commands(Open("Button_DailyCopy", 2), SetTeam, new[] { "click WndDailyCopyOfEquip/Sprite_EquipModule_ArrowRight",
                     "click WndDailyCopyOfEquip/Button_Begin", "frames 100", "show" }));
-                Assert.Equal("1000037", Label(GameProcess.Block(output, "WndPromptBox"), "Label_Content"));
+                Assert.Equal("Clear the previous level first.", Label(GameProcess.Block(output, "WndPromptBox"), "Label_Content"));
                 Assert.DoesNotContain("WndCombat", output);
             }
         }
@@ -259,7 +259,7 @@ namespace BeldeVia.Tests
             using (GameProcess game = Game())
             {
                 string output = game.Run(Commands(Open("Button_DailyCopy", 1), new[] { "click WndDailyCopyOfDiamond/Button_Close", "frames 30", "show" }));
-                Assert.Contains("Label_Title \"ZDBN\"", GameProcess.Block(output, "WndDailyCopy"));
+                Assert.Contains("Label_Title \"Battle Instinct\"", GameProcess.Block(output, "WndDailyCopy"));
             }
         }
 
@@ -270,7 +270,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run("frames 300", "click WndMain/Button_Task", "frames 30", "click WndTask/Button_Task_Project#1", "frames 30",
                     "click WndDailyTask/ItemDailyTask[6]/Sprite_Go", "frames 30", "show");
-                Assert.Contains("Label_CopyTitle \"LSXD\"", GameProcess.Block(output, "WndDailyCopyOfEquip"));
+                Assert.Contains("Label_CopyTitle \"Hunting Operation\"", GameProcess.Block(output, "WndDailyCopyOfEquip"));
             }
         }
     }

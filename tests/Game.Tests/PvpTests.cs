@@ -85,7 +85,7 @@ namespace BeldeVia.Tests
                 Assert.Equal("6", Label(output, "WndPvpRanking", "Label_Rank"));
                 Assert.Contains("Label_Name \"Rival 2\"", output);
                 Assert.Contains("Label_Name \"Rival 5\"", output);
-                Assert.Equal("1140026 5/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
+                Assert.Equal("Challenges 5/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
             }
         }
 
@@ -99,7 +99,7 @@ namespace BeldeVia.Tests
                 Assert.Equal("120", Label(output, "WndMenu", "Label_PvpCoin"));
                 Assert.Equal("58/60", Label(output, "WndMenu", "Label_Power"));
                 Assert.Equal("2", Label(output, "WndPvpRanking", "Label_Rank"));
-                Assert.Equal("1140026 4/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
+                Assert.Equal("Challenges 4/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
             }
         }
 
@@ -109,8 +109,8 @@ namespace BeldeVia.Tests
             using (GameProcess game = ResetToday(Game().WithInt("PvpCopyChallengeRecord", 0).WithInt("PvpCopyPurchaseRecord", 2)))
             {
                 string output = game.Run(Commands(ToArena, new[] { "click WndPvpRanking/Grid_Players/Player_0/Button_Go", "frames 10", "show", "click WndPromptBox/Button_Ok", "frames 10", "show" }));
-                Assert.Equal("1250022", Label(output, "WndPromptBox", "Label_Title"));
-                Assert.Equal("1140026 1/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
+                Assert.Equal("Buy attempts", Label(output, "WndPromptBox", "Label_Title"));
+                Assert.Equal("Challenges 1/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
                 Assert.Equal("290", Label(output, "WndMenu", "Label_Diamond"));
             }
         }
@@ -127,8 +127,8 @@ namespace BeldeVia.Tests
                     "click WndPvpRanking/Button_Regulation", "frames 5", "show" }));
                 Assert.Equal("Rival 2", Label(output, "WndPvpHistoryRanking", "Label_Name"));
                 Assert.Equal("Win", Label(output, "WndPvpHistoryRanking", "Label_Result"));
-                Assert.Matches("Label_Name \"Player123\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1000064 2\"", GameProcess.Block(output, "WndPvpMatchRanking"));
-                Assert.Matches("Label_Name \"Rival 2\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1000064 6\"", GameProcess.Block(output, "WndPvpMatchRanking"));
+                Assert.Matches("Label_Name \"Player123\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"Rank 2\"", GameProcess.Block(output, "WndPvpMatchRanking"));
+                Assert.Matches("Label_Name \"Rival 2\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"Rank 6\"", GameProcess.Block(output, "WndPvpMatchRanking"));
                 Assert.Matches("Label_Id \"1-10\"\\s+Label_Award \"Diamond x100\"", GameProcess.Block(output, "WndPvpRegulation"));
             }
         }
@@ -238,8 +238,8 @@ namespace BeldeVia.Tests
                 Assert.Equal("Rival 2", Label(output, "WndPVPResRecord", "Label_Name"));
                 Assert.Equal("you win", Label(output, "WndPVPResRecord", "Label_Result"));
                 string board = GameProcess.Block(output, "WndPvpResLeaderBoard");
-                Assert.Matches("Label_Name \"Rival 1\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"1140007 1\"", board);
-                Assert.Matches("Label_Ranking \"1140007 2\"\\s+Sprite_DuanWei[^\\n]*\\s+Label_RankValue \"1030\"", board);
+                Assert.Matches("Label_Name \"Rival 1\"\\s+Label_Lv \"[^\"]*\"\\s+Label_Ranking \"Rank 1\"", board);
+                Assert.Matches("Label_Ranking \"Rank 2\"\\s+Sprite_DuanWei[^\\n]*\\s+Label_RankValue \"1030\"", board);
             }
         }
 
@@ -270,7 +270,7 @@ namespace BeldeVia.Tests
                 Assert.Equal("105", Label(output, "WndMenu", "Label_PvpCoin"));
                 Assert.Equal("58/60", Label(output, "WndMenu", "Label_Power"));
                 Assert.Equal("6", Label(output, "WndPvpRanking", "Label_Rank"));
-                Assert.Equal("1140026 4/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
+                Assert.Equal("Challenges 4/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
             }
         }
 
@@ -283,7 +283,7 @@ namespace BeldeVia.Tests
                     "click WndPvpRanking/Grid_Players/Player_1/Button_Go", "frames 200" }, Shoot, Continue, new[] { "click WndPvpMain/Button_Option_0", "frames 300", "show" }));
                 Assert.Equal("2", Label(output, "WndPvpRanking", "Label_Rank"));
                 Assert.Equal("140", Label(output, "WndMenu", "Label_PvpCoin"));
-                Assert.Equal("1140026 3/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
+                Assert.Equal("Challenges 3/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
             }
         }
 
@@ -293,8 +293,8 @@ namespace BeldeVia.Tests
             using (GameProcess game = ResetToday(Game().WithInt("PvpCopyChallengeRecord", 0).WithInt("PvpCopyPurchaseRecord", 0)))
             {
                 string output = game.Run(Commands(ToArena, new[] { "click WndPvpRanking/Grid_Players/Player_0/Button_Go", "frames 30", "show" }));
-                Assert.Equal("1000023", Label(output, "WndPromptBox", "Label_Content"));
-                Assert.Equal("1140026 0/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
+                Assert.Equal("No more purchases today.", Label(output, "WndPromptBox", "Label_Content"));
+                Assert.Equal("Challenges 0/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
                 Assert.DoesNotContain("\nWndCombat\n", output);
             }
         }
@@ -305,8 +305,8 @@ namespace BeldeVia.Tests
             using (GameProcess game = ResetToday(Game().WithInt("PvpCopyChallengeRecord", 0).WithInt("PvpCopyPurchaseRecord", 2).WithInt("PlayerDiamond", 5)))
             {
                 string output = game.Run(Commands(ToArena, new[] { "click WndPvpRanking/Grid_Players/Player_0/Button_Go", "frames 10", "click WndPromptBox/Button_Ok", "frames 10", "show" }));
-                Assert.Equal("1000027", Label(output, "WndPromptBox", "Label_Content"));
-                Assert.Equal("1140026 0/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
+                Assert.Equal("You don't have enough diamonds. Go to the store?", Label(output, "WndPromptBox", "Label_Content"));
+                Assert.Equal("Challenges 0/5", Label(output, "WndPvpRanking", "Label_ChallengeNum"));
                 Assert.Equal("5", Label(output, "WndMenu", "Label_Diamond"));
             }
         }

@@ -215,6 +215,20 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void TextsAreEnglishAtFirstAndKoreanOnceChosenAlsoAfterARestart()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run("frames 300", "click WndSaveDataTip/Button_Close", "frames 5", "show", "click WndMain/Button_Set", "frames 5",
+                    "click WndSettingSet/Button_Language", "frames 5", "click WndLanguage/Button_Language_3", "click WndLanguage/Button_Apply", "frames 5",
+                    "click WndSetting/Button_Return", "frames 5", "show");
+                InOrder(output, "Label_Chapter \"Chapter 1\"", "Label_Sign \"Sign in\"");
+                InOrder(output, "Label_Sign \"Sign in\"", "Label_Chapter \"제1장\"");
+                Assert.Contains("Label_Sign \"출석하기\"", game.Run("frames 300", "show"));
+            }
+        }
+
+        [Fact]
         public void DailySignInIsOfferedOnceADay()
         {
             using (GameProcess game = new GameProcess().PastTutorial())
@@ -244,7 +258,7 @@ namespace BeldeVia.Tests
                 string output = game.Run(Play(cmds.ToArray()));
                 Assert.Contains("Label_VideoAdNum \"10/10\"", output);
                 Assert.Contains("Label_Diamond \"320\"", output);
-                Assert.Contains("Label_Content \"1020013\"", output);
+                Assert.Contains("Label_Content \"You have watched all of today's videos. Come back tomorrow.\"", output);
             }
         }
 
@@ -292,7 +306,7 @@ namespace BeldeVia.Tests
             using (GameProcess game = new GameProcess().PastTutorial())
             {
                 string output = game.Run(Play("click WndMain/Button_Save", "click WndMain/Button_Download", "click WndPromptBox/Button_Ok", Wait, "show"));
-                Assert.Contains("Label_Content \"1140042\"", output);
+                Assert.Contains("Label_Content \"Could not load the data.\"", output);
                 Assert.Contains("Label_Gold \"6000\"", output);
             }
         }

@@ -160,7 +160,7 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run(Cmds(OpenStore, new[] { "click WndStoreHome/Sprite_Gold", "frames 5", "click WndDiamondGoldStore/Button_PurchaseGoods", "frames 5", "show",
                     "click WndPromptBox/Button_Ok", "frames 5" }));
-                Assert.Contains("Label_Content \"1000027\"", output);
+                Assert.Contains("Label_Content \"You don't have enough diamonds. Go to the store?\"", output);
                 Assert.Contains("Label_Gold \"5000\"", output);
                 Assert.Contains("Label_Diamond \"10\"", output);
                 Assert.Contains("Label_GoodsName \"Diamond Pouch\"", output.Substring(output.LastIndexOf("WndDiamondGoldStore")));
@@ -210,7 +210,7 @@ namespace BeldeVia.Tests
             using (GameProcess game = new GameProcess().PastTutorial())
             {
                 string output = game.Run(Cmds(OpenStore, new[] { "click WndStoreHome/Sprite_Christmas", "frames 5", "click WndDiamondGoldStore/Button_PurchaseGoods", "frames 10" }));
-                Assert.Contains("Label_Content \"1000069\"", output);
+                Assert.Contains("Label_Content \"Not enough special coins.\"", output);
                 Assert.Contains("Label_Gold \"5000\"", output);
             }
         }

@@ -682,7 +682,7 @@ namespace BeldeVia
                 if (!mLevelType.Equals(ELevelType.ELT_Teach))
                 {
                     Window<WndReady>.Instance.SetDelayTime(mCurGameResultProperty.DelayTime);
-                    Window<WndDialogue>.Instance.SetDialogueInfo(new List<DialogueInfo>());
+                    Window<WndDialogue>.Instance.SetDialogueInfo(DataContainer<string, Deploy.Outline>.Instance.Items[mLevelID.ToString()].DialogueInfo ?? new List<DialogueInfo>());
                     Window<WndDialogue>.Instance.ShowDialogue(true);
                 }
             }

@@ -11,6 +11,7 @@ namespace BeldeVia.Deploy
         public List<string> CostNum;
         public List<string> CostType;
         public float DelayTime;
+        public List<DialogueInfo> DialogueInfo;
         public string HUDString;
         public uint Heads;
         public string JsonName;

@@ -303,6 +303,20 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void LevelFoursLinesAreTalkedAtItsStartAndAtItsVictoryBeforeTheSettlement()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 3).WithInt("LevelLock_1", 0)
+                .WithInt("LevelLock_2", 0).WithInt("LevelLock_3", 0))
+            {
+                string output = game.Run(GameProcess.Then(StartLevel(3), "show", "click WndDialogue/Button_Click", "frames 60", "show",
+                    "click WndDialogue/Button_Click", "frames 200", "press WndCombat/Button_Attack", "frames 1200", "show",
+                    "click WndDialogue/Button_Click", "frames 300", "show"));
+                Assert.Matches("WndDialogue\n  Widget_Left\n(.|\n)*WndDialogue\n(  .*\n)*  Widget_Right\n(.|\n)*WndDialogue\n  Widget_Left\n", output);
+                Assert.True(output.IndexOf("WndSettlement_Victory") > output.LastIndexOf("WndDialogue\n"));
+            }
+        }
+
+        [Fact]
         public void AChallengeLevelIsWonBySurvivingItsTimeWithoutAKill()
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 2).WithInt("LevelLock_1", 0).WithInt("LevelLock_2", 0))

@@ -115,6 +115,20 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void AVipTwoPlayerSweepsAClearedLevelTenTimesForTenTimesItsCost()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("CurVipLevel", 2).WithInt("WaitPassLevelIDIndex", 1).WithInt("LevelLock_1", 0).WithInt("SweepTimes", 12))
+            {
+                string output = game.Run("frames 300", "click WndMain/Button_Level", "frames 30",
+                    "click WndLevel/Grid_Levels/ItemLevelChapter_0/Button_Level#0", "frames 30",
+                    "click WndLevelReady/Button_SweepTenTimes", "frames 30", "show");
+                Assert.Contains("Label_SweepOneTimes \"1/2\"", output);
+                Assert.Contains("Label_Gold \"5500\"", output);
+                Assert.Contains("Label_Power \"20/70\"", output);
+            }
+        }
+
+        [Fact]
         public void TheFirstReviveIsFreeAndTheRevivedPlayerCanStillWin()
         {
             using (GameProcess game = new GameProcess().PastTutorial())

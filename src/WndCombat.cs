@@ -330,6 +330,7 @@ namespace BeldeVia
         {
             Singleton<InputManager>.Instance.EnableJoystick = enable;
             PropEffect.gameObject.SetActive(enable);
+            Time.timeScale = enable ? 1 : 0;
         }
 
         public void SetSwitchWeaponActive(bool active)

@@ -163,13 +163,25 @@ namespace BeldeVia.Tests
             {
                 string output = game.Run(GameProcess.Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5", "show",
                     "click WndBuyStrategyProp/Button_CommonBuy", "frames 5", "click WndGetGoods_Money/Button_Ok", "frames 5", "show",
-                    "click WndCombat/Widget_Props/Button_PropAddHp", "frames 30", "show",
+                    "click WndCombat/Widget_Props/Button_PropAddHp", "frames 1", "show",
                     "click WndCombat/Button_Pause", "click WndLevelPause/Button_Back", "click WndPromptBox/Button_Ok", "frames 300", "show"));
                 Assert.Contains("Label_CommonCost \"10\"", output);
                 Assert.Contains("Label_AddHp \"3\"", output);
                 Assert.Contains("Label_AddHp \"2\"", output);
                 Assert.Contains("Label_Blood \"600/600\"", output);
                 Assert.Contains("Label_Diamond \"290\"", Last(output, "WndMenu"));
+            }
+        }
+
+        [Fact]
+        public void TheLevelClockRunsAgainOnceABattlePropIsBought()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run(GameProcess.Then(StartLevel1, "frames 300", "click WndCombat/Widget_Props/Button_PropAddHp", "frames 5",
+                    "click WndBuyStrategyProp/Button_CommonBuy", "frames 5", "click WndGetGoods_Money/Button_Ok", "frames 5", "show", "frames 90", "show"));
+                MatchCollection clock = Regex.Matches(output, "Label_Seconds \"\\[ffffff\\](\\d+)");
+                Assert.Equal(3, int.Parse(clock[1].Groups[1].Value) - int.Parse(clock[0].Groups[1].Value));
             }
         }
 

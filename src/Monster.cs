@@ -91,6 +91,7 @@ namespace BeldeVia
             g.KilledMonsterNum++;
             if (mEntity.IsBoss == 1)
                 g.KilledBossNum++;
+            g.KillMonsterOneTimes(ResID);
             Singleton<DropThingManager>.Instance.AddMonsterDrop(this);
             Singleton<LevelManager>.Instance.AddMonsterPoint((int)mEntity.MonsterPoint);
             Singleton<LevelManager>.Instance.AddLevelMonster(-1);

@@ -275,6 +275,22 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void TheFourKillsOfLevelOneAreCountedInTheMonsterHandbook()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run(GameProcess.Then(StartLevel1, "press WndCombat/Button_Attack", "frames 900", "click WndSettlement_Victory/Sprite_Main", "frames 300",
+                    "click WndMain/Button_Level", "frames 30", "click WndLevel/Button_Monster", "frames 30",
+                    "click WndLevelMonsterHandbook/ItemLevelMonster[0]/Button_Select", "frames 30", "show", "click WndLevelMonsterInfo/Button_Return", "frames 30",
+                    "click WndLevelMonsterHandbook/ItemLevelMonster[1]/Button_Select", "frames 30", "show"));
+                int kills = 0;
+                foreach (Match m in Regex.Matches(output, "Label_KillAmount \"(\\d+)/"))
+                    kills += int.Parse(m.Groups[1].Value);
+                Assert.Equal(4, kills);
+            }
+        }
+
+        [Fact]
         public void TestDrivingALockedWeaponPlaysALevelAndReturnsToTownWithoutReward()
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 1).WithInt("LevelLock_1", 0))

@@ -74,6 +74,8 @@ namespace BeldeVia
             base.BeHurt(attacker, dmg);
             if (alive && attacker is Player)
                 Singleton<DropThingManager>.Instance.OnMonsterHurt(this);
+            if (alive && attacker is LocalPlayer && dmg > Singleton<GameDataManager>.Instance.MaxHurtValue)
+                Singleton<GameDataManager>.Instance.MaxHurtValue = (uint)dmg;
         }
 
         protected override bool Attack(Unit target)

@@ -144,6 +144,19 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void TheLargestHitOfAFightIsTheStatisticsMaxHurtValue()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial())
+            {
+                string output = game.Run("frames 300", "click WndMain/Button_Level", "frames 30", "click WndLevel/Grid_Levels/ItemLevelChapter_0/Button_Level#0",
+                    "frames 30", "click WndLevelReady/Button_Start", "frames 200", "press WndCombat/Button_Attack", "frames 900",
+                    "click WndSettlement_Victory/Sprite_Main", "frames 300", "click WndMenu/Button_Head", "frames 5",
+                    "click WndAccount/Button_WeaponType_1", "frames 30", "show");
+                Assert.Contains("Label_MaxHurtValue \"60\"", output);
+            }
+        }
+
+        [Fact]
         public void AFinishedAchievementPaysItsRewardOnce()
         {
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("LA_1isFinished", 1))

@@ -28,6 +28,16 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void TheTutorialsEndButtonIsNotThereToSkipItsFirstStep()
+        {
+            using (GameProcess game = new GameProcess())
+            {
+                string output = game.Run("frames 300", "click WndTeach/Button_End", "frames 30", "show");
+                Assert.Contains("Button_Move (button)", GameProcess.Block(output, "WndTeach"));
+            }
+        }
+
+        [Fact]
         public void TheTutorialLevelPlaysToItsEndAndAsksForAName()
         {
             using (GameProcess game = new GameProcess())

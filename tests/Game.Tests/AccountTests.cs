@@ -181,6 +181,17 @@ namespace BeldeVia.Tests
         }
 
         [Fact]
+        public void SelectingAnotherAchievementLeavesTheFinishedFirstRowUnlocked()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("LA_1isFinished", 1))
+            {
+                string output = game.Run(Account("click WndAccount/Button_WeaponType_2", "frames 30",
+                    "click WndAccountAchievement/AccountAchievement_1/Sprite_Icon", "frames 5", "show"));
+                Assert.Contains("AccountAchievement_0\n      Sprite_Icon [ui_ach_1]\n      Sprite_Index\n      Label_Index \"1\"", output);
+            }
+        }
+
+        [Fact]
         public void AnUnfinishedAchievementCannotBeClaimed()
         {
             using (GameProcess game = new GameProcess().PastTutorial())

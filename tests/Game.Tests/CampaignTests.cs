@@ -224,7 +224,8 @@ namespace BeldeVia.Tests
             using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 3).WithInt("LevelLock_1", 0)
                 .WithInt("LevelLock_2", 0).WithInt("LevelLock_3", 0))
             {
-                string output = game.Run(GameProcess.Then(StartLevel(3), "press WndCombat/Button_Attack", "frames 1200", "release WndCombat/Button_Attack", "show",
+                string output = game.Run(GameProcess.Then(StartLevel(3), "click WndDialogue/Button_Click", "frames 60", "click WndDialogue/Button_Click", "frames 200",
+                    "press WndCombat/Button_Attack", "frames 1200", "release WndCombat/Button_Attack", "click WndDialogue/Button_Click", "frames 300", "show",
                     "click WndAdvertisement/Button_BuyAd#1", "frames 30", "click WndSettlement_Victory/Sprite_Main", "frames 300", "show"));
                 Assert.Contains("Widget_Ad#1", GameProcess.Block(output, "WndAdvertisement"));
                 Assert.Contains("Billing ad_1: not paid", output);

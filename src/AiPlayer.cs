@@ -69,7 +69,7 @@ namespace BeldeVia
                 Singleton<MsgManager>.Instance.SendMessage(new Message("CMD_PVPVICTORY"));
             // a beaten defender of a resource base yields the gold it holds
             if (Camp == ECampType.EFT_Enemy && Singleton<GameStateManager>.Instance.CurStateType == EGameStateType.EGST_PvpResState)
-                Singleton<PvpResManager>.Instance.GetGold += kGoldPerLevel * (int)Math.Max(1u, mEntity.CurrentLevel);
+                Singleton<PvpResManager>.Instance.GetGold += (int)HeldGold;
         }
 
         // the resource-base defenders: gold collected every few hours, doubled while boosted
@@ -80,10 +80,12 @@ namespace BeldeVia
             UpdateBoostEffect();
         }
 
+        // the gold a defender holds: kGoldPerLevel for each level
+        private uint HeldGold { get { return (uint)kGoldPerLevel * (mEntity != null ? Math.Max(1u, mEntity.CurrentLevel) : 1u); } }
+
         public void GetGold()
         {
-            uint level = mEntity != null ? Math.Max(1u, mEntity.CurrentLevel) : 1u;
-            uint gold = (uint)kGoldPerLevel * level * (IsInBoost ? 2u : 1u);
+            uint gold = HeldGold * (IsInBoost ? 2u : 1u);
             Singleton<GameDataManager>.Instance.AddGold(gold);
             Singleton<AudioManager>.Instance.Play("Audio_GainCoin", 3);
             if (Gold != null)

@@ -241,7 +241,7 @@ namespace BeldeVia.Run
             {
                 return Missing(path);
             }
-            UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+            UIInput input = go.GetComponent<UIInput>();
             if (input == null)
             {
                 return "no input: " + path;

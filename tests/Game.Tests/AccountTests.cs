@@ -158,10 +158,9 @@ namespace BeldeVia.Tests
         {
             using (GameProcess game = new GameProcess().PastTutorial())
             {
-                string output = game.Run("frames 300", "click WndMain/Button_Level", "frames 30", "click WndLevel/Grid_Levels/ItemLevelChapter_0/Button_Level#0",
-                    "frames 30", "click WndLevelReady/Button_Start", "frames 200", "press WndCombat/Button_Attack", "frames 900",
+                string output = game.Run(GameProcess.Then(CampaignTests.StartLevel1, "press WndCombat/Button_Attack", "frames 900",
                     "click WndSettlement_Victory/Sprite_Main", "frames 300", "click WndMenu/Button_Head", "frames 5",
-                    "click WndAccount/Button_WeaponType_1", "frames 30", "show");
+                    "click WndAccount/Button_WeaponType_1", "frames 30", "show"));
                 Assert.Contains("Label_MaxHurtValue \"60\"", output);
             }
         }

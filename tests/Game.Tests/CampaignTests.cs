@@ -6,7 +6,7 @@ namespace BeldeVia.Tests
     // Campaign jobs (story levels) played through the host from the main city.
     public class CampaignTests
     {
-        private static readonly string[] StartLevel1 =
+        internal static readonly string[] StartLevel1 =
         {
             "frames 300", "click WndMain/Button_Level", "frames 30",
             "click WndLevel/Grid_Levels/ItemLevelChapter_0/Button_Level#0", "frames 30",

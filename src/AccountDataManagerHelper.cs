@@ -83,7 +83,7 @@ namespace BeldeVia
                 // 猎人武器
                 else if ( 0 == itemMap.TypeValue )
                 {
-                    PB.data_weapon weaponData = new PB.data_weapon();
+                    PB.data_weapon weaponData = data.weapon ?? new PB.data_weapon();
                     PB.item_weapon itemWeapon = new PB.item_weapon();
                     itemWeapon.id = Helper.ConvertStringToByteArrayForProtocolBuffer(itemMap.BagItemResID);
                     itemWeapon.lv = Helper.ConvertStringToByteArrayForProtocolBuffer("1-1-1-1");
@@ -94,7 +94,7 @@ namespace BeldeVia
                 // 猎人体系
                 else if ( 3 == itemMap.TypeValue )
                 {
-                    PB.data_role roleData = new PB.data_role();
+                    PB.data_role roleData = data.role ?? new PB.data_role();
                     PB.item_role itemRole = new PB.item_role();
                     itemRole.id = Helper.ConvertStringToByteArrayForProtocolBuffer(itemMap.BagItemResID);
                     itemRole.lv = Helper.ConvertStringToByteArrayForProtocolBuffer("1-1");
@@ -120,7 +120,7 @@ namespace BeldeVia
                 // 使用道具
                 else if ( 5 == itemMap.TypeValue )
                 {
-                    PB.data_item itemData = new PB.data_item();
+                    PB.data_item itemData = data.item ?? new PB.data_item();
                     PB.item_item item = new PB.item_item();
                     item.id = Helper.ConvertStringToByteArrayForProtocolBuffer(itemMap.BagItemResID);
                     item.num = itemNum;
@@ -827,7 +827,7 @@ namespace BeldeVia
                         PB.CH_UPDATE_DATA_ATTR updateBagData = GetDataBasedOnItemMap(awards);
                         string[] items = param[2] as string[];
                         int[] itemsnum = param[3] as int[];
-                        PB.data_item itemData = new PB.data_item();
+                        PB.data_item itemData = updateBagData.item ?? new PB.data_item();
                         for (int i = 0; i < items.Length; i++)
                         {
                             PB.item_item item = new PB.item_item();
@@ -870,7 +870,7 @@ namespace BeldeVia
                         updateBagData.gold += (int)param[2];
                         string[] items = param[5] as string[];
                         int[] itemsnum = param[6] as int[];
-                        PB.data_item itemData = new PB.data_item();
+                        PB.data_item itemData = updateBagData.item ?? new PB.data_item();
                         for (int i = 0; i < items.Length; i++)
                         {
                             PB.item_item item = new PB.item_item();

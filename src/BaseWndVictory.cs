@@ -12,7 +12,7 @@ namespace BeldeVia {
 		protected override bool OnOpen () {
 			var SWords = Helper.Find (mWndObject.transform, "Titles",true);
 			for (int i = 0; i < SWords.childCount; i++) {
-				var go = Helper.Find (mWndObject.transform, "SWord#" + i , false).gameObject;
+				var go = Helper.Find (SWords, "SWord#" + i , false).gameObject;
 				var tweem  = new TweemPRA (go.GetComponent<TweenPosition>(),
 					go.GetComponent<TweenScale>(),
 					go.GetComponent<TweenAlpha>());

@@ -29,7 +29,10 @@ namespace BeldeVia {
             //怪物流水ID
             string pKey = GetMonsterUUID( id, level );
             
-            List< DropItem > pList = mDropItemHash[ pKey ];
+            List< DropItem > pList;
+            if( !mDropItemHash.TryGetValue( pKey, out pList ) || 0 == pList.Count ) {
+                return null;
+            }
             List< ItemMapCell > pResult = pList[ 0 ].CellList;
             pList.RemoveAt( 0 );
             

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using BeldeVia.Deploy;
 
 namespace BeldeVia
@@ -458,7 +459,7 @@ namespace BeldeVia
             //每日副本的更新时间
             int[] arrayDailyCopyResetTime = Array.ConvertAll<string, int>(dailycopy.ResetCopyTime.Split(':'), delegate (string old) { return int.Parse(old); });
             //更新时间保存的值
-            DateTime dateTimeSaved = DateTime.Parse(PlayerPrefs.GetString(dailycopyprefs, "01/01/1990 00:00:00"));            
+            DateTime dateTimeSaved = DateTime.Parse(PlayerPrefs.GetString(dailycopyprefs, "01/01/1990 00:00:00"), CultureInfo.InvariantCulture);            
 
             bool bReset = ((GameTimeManager.Instance.Now - dateTimeSaved).TotalMilliseconds > 1 && dateTimeSaved.Date != GameTimeManager.Instance.Now.Date);
             if (bReset)
@@ -781,21 +782,30 @@ namespace BeldeVia
             switch (index)
             {
                 case 1://passLevel
-                    lastGoldPlayVideoTime = DateTime.Parse(PlayerPrefs.GetString("LastGoldPlayVideoTime", "6/19/1925 6:47:33 PM"));
+                    lastGoldPlayVideoTime = ParseVideoTime(PlayerPrefs.GetString("LastGoldPlayVideoTime", "6/19/1925 6:47:33 PM"));
                     break;
                 case 2://buyshop
-                    lastDiamondPlayVideoTime = DateTime.Parse(PlayerPrefs.GetString("LastDiamondPlayVideoTime", "6/19/1925 6:47:33 PM"));
+                    lastDiamondPlayVideoTime = ParseVideoTime(PlayerPrefs.GetString("LastDiamondPlayVideoTime", "6/19/1925 6:47:33 PM"));
                     break;
                 case 3://free heal
-                    lastLevelReady0PlayVideoTime = DateTime.Parse(PlayerPrefs.GetString("LastLevelReady0PlayVideoTime", "6/19/1925 6:47:33 PM"));
+                    lastLevelReady0PlayVideoTime = ParseVideoTime(PlayerPrefs.GetString("LastLevelReady0PlayVideoTime", "6/19/1925 6:47:33 PM"));
                     break;
                 case 4://free gold
-                    lastLevelReady1PlayVideoTime = DateTime.Parse(PlayerPrefs.GetString("LastLevelReady1PlayVideoTime", "6/19/1925 6:47:33 PM"));
+                    lastLevelReady1PlayVideoTime = ParseVideoTime(PlayerPrefs.GetString("LastLevelReady1PlayVideoTime", "6/19/1925 6:47:33 PM"));
                     break;
                 case 5://free diamond
-                    lastLevelReady2PlayVideoTime = DateTime.Parse(PlayerPrefs.GetString("LastLevelReady2PlayVideoTime", "6/19/1925 6:47:33 PM"));
+                    lastLevelReady2PlayVideoTime = ParseVideoTime(PlayerPrefs.GetString("LastLevelReady2PlayVideoTime", "6/19/1925 6:47:33 PM"));
                     break;
             }
+        }
+        private static DateTime ParseVideoTime(string value)
+        {
+            DateTime result;
+            if (DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
+            {
+                return result;
+            }
+            return DateTime.Parse(value, CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// 重置视频的冷却时间

@@ -76,7 +76,7 @@ namespace BeldeVia
 		{
 			Equipment equipment = DataContainer<string,Equipment>.Instance[resid];
 			
-			string key = equipment.ID + "|" + equipment.LevelGrowthIndex;
+			string key = equipment.ID + "|" + equipment.LevelGrowthIndex + "|" + 0;
 			
 			if(!equipmentBackpack.ContainsKey(key))
 			{

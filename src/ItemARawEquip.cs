@@ -67,7 +67,7 @@ namespace BeldeVia
         {
             foreach (ItemBeEquip Eqipdata in ArawEquip)
             {
-                Eqipdata.SetSelectStatus(false);
+                Eqipdata.SetSelectStatus(active);
             }
         }
     }

@@ -148,7 +148,7 @@ namespace BeldeVia
             mLabelModeUnlockTips.text = string.Format(Localization.Get("1250004"), leftchapter, level);
             #endregion
             mSpriteDropIcon.spriteName = data.DropIcon;
-            if (!string.IsNullOrEmpty(data.PendantContainer))
+            if (!string.IsNullOrEmpty(data.PendantContainer) && mPendantPool == null)
             {
                 GeneratePendantContainer();
             }

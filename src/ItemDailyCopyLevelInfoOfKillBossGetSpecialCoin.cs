@@ -60,13 +60,13 @@ namespace BeldeVia
 
 		private void RegisterMsg()
 		{
-			Singleton<MsgManager>.Instance.Register("UI_ShowEquipCopyPoint", OnMessage);
+			Singleton<MsgManager>.Instance.Register("UI_ShowKillBossGetSpecialCoinCopyPoint", OnMessage);
 			Singleton<MsgManager>.Instance.Register("UI_HideDailyCopyPoint", OnMessage);
 		}
 
 		private void UnRegisterMsg()
 		{
-			Singleton<MsgManager>.Instance.Unregister("UI_ShowEquipCopyPoint", OnMessage);
+			Singleton<MsgManager>.Instance.Unregister("UI_ShowKillBossGetSpecialCoinCopyPoint", OnMessage);
 			Singleton<MsgManager>.Instance.Unregister("UI_HideDailyCopyPoint", OnMessage);
 		}
 

@@ -95,7 +95,14 @@ namespace BeldeVia
                         BeldeVia.Deploy.ITEM_MAP item = items[itemID];
                         if (!string.IsNullOrEmpty(item.IconValue))
                         {
-                            reward.Add(item.IconValue, itemList[i].num);
+                            if (reward.ContainsKey(item.IconValue))
+                            {
+                                reward[item.IconValue] += itemList[i].num;
+                            }
+                            else
+                            {
+                                reward.Add(item.IconValue, itemList[i].num);
+                            }
                         }
                     }
                 }

@@ -128,7 +128,7 @@ namespace BeldeVia
 					i++;
 				}
 
-				if (data.is_active_attack == true)
+				if (data.is_active_attack == true && data.is_win)
 				{
 					mLabel_Result.text = "复仇成功";
 				}

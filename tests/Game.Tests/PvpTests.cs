@@ -406,8 +406,10 @@ namespace BeldeVia.Tests
                     Assert.Contains("Button_Revenge (button)", GameProcess.Block(log, "WndPVPResRecord"));
                     string revenge = a.Play(Commands(new[] { "click WndPVPResRecord/Grid_DefenseRecord/ItemPvpResHistory/Button_Revenge", "frames 400" }, Shoot, ResContinue,
                         new[] { "click WndPvpResMain/Button_Result", "frames 30", "click WndPVPResRecord/Button_Attacklog", "frames 5", "show" }));
-                    // the revenge fight itself may go either way: its record is what the job leaves
-                    Assert.Contains("Label_Result \"\u590d\u4ec7\u6210\u529f\"", GameProcess.Block(revenge, "WndPVPResRecord"));
+                    // the revenge fight itself may go either way: its record says which, and only a won revenge says it succeeded
+                    string attack = GameProcess.Block(revenge, "WndPVPResRecord");
+                    bool won = Regex.Match(attack, "Label_RankChangeValue \"([^\"]*)\"").Groups[1].Value.StartsWith("[13EE42FF]+");
+                    Assert.Equal(won ? "\u590d\u4ec7\u6210\u529f" : "you lost", Regex.Match(attack, "Label_Result \"([^\"]*)\"").Groups[1].Value);
                 }
             }
         }

@@ -84,7 +84,7 @@ namespace BeldeVia
                 mSpriteGoodsIcon.spriteName = mequipment.BagIcon;
                 mSpriteGoodsQuality.spriteName = WndLuckDraw.GetQualitySpriteName(mequipment);
             }
-            if (mequipment.Type == "3")
+            if (null != mequipment && mequipment.Type == "3")
             {
             mSprite_Subscript.gameObject.SetActive(true);
             }

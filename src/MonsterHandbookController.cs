@@ -56,6 +56,9 @@ namespace BeldeVia
         {
             for (int i = 0; i < mMonsterHandbook.Count; i++)
             {
+                mMonsterHandbookLock[i] = true;
+                mMonsterHandbookKillAmount[i] = 0;
+                mMonsterHandbookKillBonus[i] = false;
                 PlayerPrefs.SetInt("MonsterLock_" + mMonsterHandbook[i], 1);
                 PlayerPrefs.SetInt("MonsterKillAmount_" + mMonsterHandbook[i], 0);
                 PlayerPrefs.SetInt("MonsterKillBonus_" + mMonsterHandbook[i], 0);

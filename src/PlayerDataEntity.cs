@@ -18,6 +18,7 @@ namespace BeldeVia
         public PlayerDataEntity(string resID, uint exp)
         {
             this.ResID = resID;
+            this.CurrentLevel = this.InitialLevel;
             this.CurrentExp = exp;
         }
 
@@ -96,8 +97,12 @@ namespace BeldeVia
                 if (CurrentLevel > InitialLevel)
                 {
                     var tmp_ld = LevelDataContainer[CurrentLevel - 1];
-                    while (tmp_ld.Exp > _currentExp && CurrentLevel > 0)
+                    while (tmp_ld.Exp > _currentExp && CurrentLevel > InitialLevel)
+                    {
                         CurrentLevel--;
+                        if (CurrentLevel > InitialLevel)
+                            tmp_ld = LevelDataContainer[CurrentLevel - 1];
+                    }
                 }
             }
         }

@@ -104,6 +104,7 @@ namespace BeldeVia
             }
             else
             {
+                mPlayVideo.gameObject.SetActive(true);
                 mLabelRemindTime.text = string.Empty;
             }
         }

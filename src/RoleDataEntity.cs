@@ -136,6 +136,9 @@ namespace BeldeVia
                 {
                     _ID = value;
                     _baseData = null;
+                    _levelDataContainer = null;
+                    _starLevelDataContainer = null;
+                    _superLevelDataContainer = null;
                 }
             }
         }

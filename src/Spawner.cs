@@ -157,7 +157,14 @@ namespace BeldeVia
             SpawnUnitProperty p = CurProperty.SpawnProperty as SpawnUnitProperty;
             if (p.UnitType != type || p.SpawnNum <= 0 || (!string.IsNullOrEmpty(id) && p.UnitID != id))
                 return false;
-            return SpawnUnitDead();
+            if (!mStarted || mSpawned < p.SpawnNum)
+                return false;
+            foreach (Unit u in mUnits)
+            {
+                if (!u.IsDead)
+                    return false;
+            }
+            return true;
         }
     }
 }

@@ -78,7 +78,11 @@ namespace BeldeVia
             mDropObject = Singleton<ObjectPoolManager>.Instance.GetPool(mPrefabName, 0).Spawn(true);
             mDropObject.transform.position = position;
 
-            SphereCollider sphere = mDropObject.AddComponent<SphereCollider>();
+            SphereCollider sphere = mDropObject.GetComponent<SphereCollider>();
+            if (sphere == null)
+            {
+                sphere = mDropObject.AddComponent<SphereCollider>();
+            }
             sphere.radius = 2;
             sphere.center = Vector3.up;
             sphere.isTrigger = true;

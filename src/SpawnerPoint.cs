@@ -178,7 +178,7 @@ namespace BeldeVia
 
         private void OnCreateMonster(Monster monster)
         {
-            if (Singleton<LevelManager>.Instance.MonsterRunAway)
+            if (Singleton<LevelManager>.Instance.MonsterRunAway && mRunAwayPointHash.ContainsKey(mCurSpawnTimes))
             {
                 monster.RandomDestinationList.AddRange(mRunAwayPointHash[mCurSpawnTimes]);
             }

@@ -155,6 +155,10 @@ namespace BeldeVia
                     this.TotalAward += this.Award;
                     this.CurrentLevel += 1;
                 }
+                else
+                {
+                    this.DailyCurrentDegree = 0;
+                }
                 Singleton<GameDataManager>.Instance.SaveTaskData();
             }
         }

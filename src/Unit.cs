@@ -234,7 +234,8 @@ namespace BeldeVia
         {
             if (IsDead || UObject == null || UnitType == EUnitType.EUT_ShowMonster || UnitType == EUnitType.EUT_ShowPlayer)
                 return false;
-            return mCamp != (camp == ECampType.EFT_Player ? ECampType.EFT_Friend : camp);
+            ECampType own = mCamp == ECampType.EFT_Player ? ECampType.EFT_Friend : mCamp;
+            return own != (camp == ECampType.EFT_Player ? ECampType.EFT_Friend : camp);
         }
 
         public virtual void BeHurt(Unit attacker, int dmg)

@@ -113,6 +113,9 @@ namespace BeldeVia{
 		}
 		
 		public override void ShowLevelTarget() {
+			if( !WndCombat.Exist ) {
+				return;
+			}
 			string content = DataContainer<string, Outline>.Instance.Items[Global.LevelID.ToString()].HUDString;
 			WndCombat.Instance.SetLevelTarget(Localization.Get("1260002"), Localization.Get(content));
 		}

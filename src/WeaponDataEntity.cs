@@ -987,6 +987,9 @@ namespace BeldeVia
                 {
                     _ID = value;
                     BaseData = null;
+                    _levelDataContainer = null;
+                    _starLevelDataContainer = null;
+                    _superLevelDataContainer = null;
                 }
             }
         }

@@ -102,6 +102,7 @@ namespace BeldeVia
 					Singleton<TeachManeger>.Instance.SendStepBeginMsg(2);
 					break;
 				case "Button_CloseAd#1":
+					ShowWidget("Widget_Ad#1", false);
 					Singleton<TeachManeger>.Instance.SendStepEndMsg();
 					Singleton<TeachManeger>.Instance.SendStepBeginMsg(2);
 					break;

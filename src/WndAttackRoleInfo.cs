@@ -145,6 +145,8 @@ namespace BeldeVia
         void ChangeWeapon(PVPRESRoleType weapontype,WeaponDataEntity wde)
         {
             Singleton<AudioManager>.Instance.Play("Audio_Button_True", 3); 
+            if (wde == null)
+                return;
             Hide();
             var msg = new Message("UI_HideRole");
             Singleton<MsgManager>.Instance.SendMessage(msg);
@@ -478,7 +480,8 @@ namespace BeldeVia
             }
             var msg = new Message("UI_ChangeRole");
             msg.AddArg("ID", rde.ResID);
-            msg.AddArg("WeaponID", wde.ResID);
+            if (wde != null)
+                msg.AddArg("WeaponID", wde.ResID);
             Singleton<MsgManager>.Instance.SendMessage(msg);
         }
     }

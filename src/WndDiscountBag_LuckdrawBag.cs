@@ -95,7 +95,7 @@ namespace BeldeVia
 
         private void ShowNewRewardGoods()
         {
-            if (mShowRewardGoodsList != null && mShowRewardGoodsList.Count > 0)
+            if (mShowRewardGoodsList != null && (mShowRewardGoodsList.Count > 0 || mCurShow != null))
             {
                 if (mCurShow != null) //假如当前显示ID不为空，则将其放置于尾部继续显示
                 {

@@ -124,7 +124,7 @@ namespace BeldeVia
 			}
 			mPlayerUnit.UObject.GetComponent<CapsuleCollider>().radius = 2f;
 			Singleton<ArcBall>.Instance.Bind(mPlayerUnit.UObject, ArcBall.ERotateType.ERT_Y,
-                mShowWeaponModelCam, LayerMask.GetMask("Weapon", "Role"), 0.5f, 0.9f, true, 10f);
+                mShowRoleModelCam, LayerMask.GetMask("Weapon", "Role"), 0.5f, 0.9f, true, 10f);
         }
 
 

@@ -75,7 +75,7 @@ namespace BeldeVia
                     mEquipSuitSortDir.Add(showCount++, suit);
                 }
             }
-            mUILoopDrah.Init(mItemEquipSuitHandbookList, mEquipSuitDir.Count);
+            mUILoopDrah.Init(mItemEquipSuitHandbookList, mEquipSuitSortDir.Count);
             mUILoopDrah.onItemDragChange = OnItemDragChange;
             mGridEquipSuitHandbook.Reposition();
             mScrollViewEquipSuitHandbook.ResetPosition();

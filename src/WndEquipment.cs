@@ -564,6 +564,10 @@ namespace BeldeVia
 
             mButtonTakeOffAll = Button("Button_TakeOffAll");
 
+            mButtonUp = Button("Button_Up");
+
+            mButtonDown = Button("Button_Down");
+
             playername = PlayerPrefs.GetString("PlayerName","Player123");
 
 

@@ -179,6 +179,18 @@ namespace BeldeVia.Tests
             }
         }
 
+        // The page buttons of the equipment list are found with the window: turning the page does not fault.
+        [Fact]
+        public void TheEquipmentListTurnsItsPage()
+        {
+            using (GameProcess game = City("3|301|0|1"))
+            {
+                string output = game.Run(GameProcess.Then(ToEquipment, "click WndEquipReplace/Button_Down", "frames 5", "show"));
+                Assert.DoesNotContain("Exception", output);
+                Assert.DoesNotContain("Button_Down", Last(output, "WndEquipReplace"));
+            }
+        }
+
         [Fact]
         public void ALevelTenNecklaceIsRefusedToALevelOneRole()
         {

@@ -265,7 +265,7 @@ namespace BeldeVia {
 				return;
 			}
 
-			mPauseGame = pauseGame;
+			mPauseGame |= pauseGame;
 
 			int count = itemmapids.Count;
 			for (int i = 0; i < count; ++i) {
@@ -308,7 +308,7 @@ namespace BeldeVia {
 				return;
 			}
 
-			mPauseGame = pauseGame;
+			mPauseGame |= pauseGame;
 
 			ITEM_MAP _item_map = DataContainer<string,ITEM_MAP>.Instance.Items[itemmapid];
 			if (_item_map != null) {
@@ -340,12 +340,12 @@ namespace BeldeVia {
 
 		public void Push(uint viplevelid, bool pauseGame = false) {
 			mMapItemIds_VipLevelId.Add (viplevelid);
-			mPauseGame = pauseGame;
+			mPauseGame |= pauseGame;
 		}
 
 		public void Push(GoldDiamondStore monthcarddata, bool pauseGame = false) {
 			mMapItemIds_MonthCard.Add (monthcarddata);
-			mPauseGame = pauseGame;
+			mPauseGame |= pauseGame;
 		}
 
 		/// <summary>

@@ -208,6 +208,11 @@ namespace BeldeVia
 
             Init();
 
+            if (mCurrentTask == null)
+            {
+                return;
+            }
+
             if (Singleton<GameDataManager>.Instance.CurGrowUpTaskIsFinished())
             {
                 mButton_Go.isEnabled = false;

@@ -88,6 +88,7 @@ namespace BeldeVia
                 {
                     HandleMail(mailDataTable[i]);
                 }
+                mailDataTable.Clear();
                 ClearMailItem();
                 buttonReceiveAll.gameObject.SetActive(false);
             }
@@ -117,7 +118,7 @@ namespace BeldeVia
         void BindMailData(GameObject parent, WindowItem item, int index)
         {
             ItemMail itemMail = item as ItemMail;
-            if (index >= 0 && index < itemMailTable.Count)
+            if (index >= 0 && index < mailDataTable.Count)
             {
                 itemMail.RefreshPanel(mailDataTable[index]);
             }

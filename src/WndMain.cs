@@ -638,6 +638,8 @@ namespace BeldeVia
 
 
                 case "Button_Save":
+                    this.mButton_Download.isEnabled = true;
+                    this.mButton_Upload.isEnabled = true;
                     this.mWidgetUpDownLoad.gameObject.SetActive(true);
                     break;
 
@@ -775,6 +777,8 @@ namespace BeldeVia
         private void LoadDataSuccess(PB.HC_GET_PLAYER_DATA obj)
         {
             Singleton<GameDataManager>.Instance.ResetLocalData();
+            this.mButton_Download.isEnabled = true;
+            this.mButton_Upload.isEnabled = true;
             Message resMsg = new Message("RefreshWndMenu");
             Singleton<MsgManager>.Instance.PostMessage(resMsg);
             Message msg = new Message("UI_ChangeRole");

@@ -117,6 +117,10 @@ namespace BeldeVia
             {
                 case "Button_Option_0":
                     {
+                        if (pvpmodeIsUnLock)
+                        {
+                            break;
+                        }
                         Singleton<AudioManager>.Instance.Play("Audio_Button_True", Audio3DType.None);
 
                         Singleton<AccountDataManager>.Instance.RequestLoginLocalServer(OnPvpButtonClick);

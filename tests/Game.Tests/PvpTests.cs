@@ -287,6 +287,18 @@ namespace BeldeVia.Tests
             }
         }
 
+        // Below the level that unlocks it, the arena option shows its lock and does not enter.
+        [Fact]
+        public void TheArenaStaysLockedBelowItsUnlockLevel()
+        {
+            using (GameProcess game = new GameProcess().PastTutorial().WithInt("WaitPassLevelIDIndex", 2))
+            {
+                string output = game.Run(Commands(ToArena, new[] { "show" }));
+                Assert.Contains("Sprite_Lock_0", GameProcess.Block(output, "WndPvpMain"));
+                Assert.DoesNotContain("\nWndPvpRanking\n", output);
+            }
+        }
+
         [Fact]
         public void WithoutAttemptsOrPurchasesLeftTheArenaRefusesTheMatch()
         {

@@ -443,7 +443,7 @@ namespace BeldeVia
             mSprite_StrikerRole.spriteName = Singleton<GameDataManager>.Instance.SpeedRole == null ? "" : "ui_weapon_role_rb_" + Singleton<GameDataManager>.Instance.SpeedRole.ResID + "_2";
             if (Singleton<GameDataManager>.Instance.SpeedRole != null)
             {
-                InitRoleInfo(Singleton<GameDataManager>.Instance.SpeedRole,Singleton<GameDataManager>.Instance.SpeedRoleWeapon);
+                InitRoleInfo(Singleton<GameDataManager>.Instance.SpeedRole,Singleton<GameDataManager>.Instance.SpeedRoleWeapon ?? Singleton<GameDataManager>.Instance.CurSpeedWeapon);
             }
             else
             {

@@ -87,6 +87,7 @@ namespace BeldeVia
             mLabel_PvpGold.text = pvpgold.ToString();
             mLabel_Gold.text = gold.ToString();
             mLabel_RankValue.text = jifen.ToString();
+            mSprite_DuanWei.spriteName = duanweistring;
             if (jifenchange >= 0)
             {
                 mLabel_RankValueChange.text = string.Format("[00FF01FF]+{0}[-]",jifenchange);

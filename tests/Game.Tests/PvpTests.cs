@@ -191,6 +191,7 @@ namespace BeldeVia.Tests
                 string output = game.Run(Commands(ToBase, SetDefence, Match, Shoot, new[] { "show" }, ResContinue, new[] { "show" }));
                 Assert.Equal("1030", Label(output, "WndPvpResVictory", "Label_RankValue"));
                 Assert.Equal("50", Label(output, "WndPvpResVictory", "Label_PvpGold"));
+                Assert.Equal("ui_pvpresmain_block", Sprite(output, "WndPvpResVictory", "Sprite_DuanWei"));
                 Assert.Equal("1030", Label(output, "WndPvpResMain", "Label_RankNum"));
                 Assert.Equal("150", Label(output, "WndMenu", "Label_PvpCoin"));
                 Assert.DoesNotContain("WndResourceBattle\n", output.Substring(output.LastIndexOf("\nWndPvpResMain\n")));

@@ -274,6 +274,8 @@ namespace BeldeVia
         }
         private void CompleteMatch(PB.HC_START_RESCOMBAT data)
         {
+            if (!mMatching)
+                return;
             mButton_Match.enabled = false;
             mButton_Match.GetComponent<BoxCollider>().enabled = false;
             mLabel_Tips.text="匹配成功,5秒后进入战斗";

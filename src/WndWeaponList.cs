@@ -137,10 +137,10 @@ namespace BeldeVia
             }
 
             //默认状态选择无名用
-            if(curWeapon == null)
+            if(curWeapon == null && mItemWeaponList.Count > 0)
             {
-                curWeapon = weapons[0];
                 mCurSelectedItem = mItemWeaponList[0];
+                curWeapon = mCurSelectedItem.WeaponData;
                 mCurSelectedItem.InitWeaponItem(curWeapon, false, true, 2, 0, string.Empty, 0);
             }
             WndWeaponInfo.Instance.Open();

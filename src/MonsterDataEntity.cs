@@ -73,6 +73,7 @@ namespace BeldeVia
 			{
 				_resID=value;
 				_baseData=null;
+				_levelDataContainer=null;
 			}
 		}
 	}

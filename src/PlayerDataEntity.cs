@@ -34,6 +34,7 @@ namespace BeldeVia
                 {
                     _resID = value;
                     _baseData = null;
+                    _levelDataContainer = null;
                 }
             }
         }

@@ -41,6 +41,7 @@ namespace BeldeVia
                 {
                     this._resID = value;
                     this._baseData = null;
+                    this._levelDataContainer = null;
                 }
             }
         }

@@ -67,6 +67,8 @@ namespace BeldeVia
         /// </summary>
         public override void ShowLevelTarget()
         {
+            if (!WndCombat.Exist)
+                return;
             var content =  DataContainer<string, Outline>.Instance.Items[Data.Global.LevelID.ToString()].HUDString;
             WndCombat.Instance.SetLevelTarget(Localization.Get("1260002"), Localization.Get(content));
         }

@@ -90,6 +90,9 @@ namespace BeldeVia{
 		}
 		
 		public override void ShowLevelTarget() {
+			if( !WndCombat.Exist ) {
+				return;
+			}
 			string contentColor = string.Empty;
 			string content = string.Empty;
 			if ( mCurProperty.TotalKill - Singleton<LevelManager>.Instance.CurKills <= 5 ) {

@@ -31,7 +31,7 @@ namespace BeldeVia
         private uint purchaseTimes;
         private string mFormatChallengeTimes = "剩余次数{0}/{1}";
         private string mFormatLevelUnLockTips = "通关{0}-{1}解锁";
-        private bool modeIsUnLock = true;
+        private bool modeIsLocked = true;
         public ItemDailyCopy(DailyCopy data, WindowBase owner, GameObject parent, string rename = null)
             : base(owner, parent, rename)
         {
@@ -171,9 +171,9 @@ namespace BeldeVia
         }
         private void BindingDynamicData()
         {
-            mButtonBegin.enabled = !modeIsUnLock;
-            mSpriteLock.gameObject.SetActive(modeIsUnLock);
-            mSpriteLevelMask.gameObject.SetActive(modeIsUnLock);
+            mButtonBegin.enabled = !modeIsLocked;
+            mSpriteLock.gameObject.SetActive(modeIsLocked);
+            mSpriteLevelMask.gameObject.SetActive(modeIsLocked);
             
             uint total = data.ChallengeTimes;
             EVipPrivilegeType vipType = EVipPrivilegeType.AddEndlessCopyTimes;
@@ -248,7 +248,7 @@ namespace BeldeVia
 
             challengeTimes = Singleton<GameDataManager>.Instance.DailyCopyChallengeRecord[challengeKey];
             purchaseTimes = Singleton<GameDataManager>.Instance.DailyCopyPurchaseRecord[purchaseKey];
-            modeIsUnLock = GetCurPassLevel() < data.UnLockCondition;
+            modeIsLocked = GetCurPassLevel() < data.UnLockCondition;
             BindingDynamicData();
             DataBinding();
         }

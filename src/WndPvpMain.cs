@@ -15,7 +15,7 @@ namespace BeldeVia
         private UILabel mLabel_ModeUnlockTips_0;
         private UISprite mSprite_Lock_0;
         private UISprite mSpriteUnlockPvp;
-        private bool pvpmodeIsUnLock = true;
+        private bool pvpmodeIsLocked = true;
 
         private string _TempRoleId = string.Empty;
         private string _TempWeaponId = string.Empty;
@@ -73,14 +73,14 @@ namespace BeldeVia
         protected override bool OnShow()
         {
             mSpriteUnlockPvp.gameObject.SetActive(Singleton<GameDataManager>.Instance.PvpCopyUnLockState.Equals(1));
-            pvpmodeIsUnLock = GetCurPassLevel() < Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID;
+            pvpmodeIsLocked = GetCurPassLevel() < Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID;
 
             int nLevels = (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID;
             int chapter = nLevels / GameDataManager.ChapterIncludeLevelNum + (nLevels % GameDataManager.ChapterIncludeLevelNum == 0 ? 0 : 1);
             int section = (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID % GameDataManager.ChapterIncludeLevelNum == 0 ? 5 : (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID % GameDataManager.ChapterIncludeLevelNum;
             mLabel_ModeUnlockTips_0.text = string.Format(Localization.Get("1250004"), chapter, section);
 
-            mSprite_Lock_0.gameObject.SetActive(pvpmodeIsUnLock);
+            mSprite_Lock_0.gameObject.SetActive(pvpmodeIsLocked);
 
             mLabel_Option0_Num.text = string.Format(Localization.Get("1250005"), Singleton<GameDataManager>.Instance.PvpNum,
                 Singleton<GameDataManager>.Instance.MaxPvpNum);
@@ -117,7 +117,7 @@ namespace BeldeVia
             {
                 case "Button_Option_0":
                     {
-                        if (pvpmodeIsUnLock)
+                        if (pvpmodeIsLocked)
                         {
                             break;
                         }

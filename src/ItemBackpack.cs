@@ -222,7 +222,7 @@ namespace BeldeVia
             {
                 Singleton<GameDataManager>.Instance.AddGold(price);
                 Window<WndGetGoods>.Instance.Push("1", (int)price);
-                Singleton<GameDataManager>.Instance.AddEquipment(mEntity.ID, mEntity._Equipment_Groth_Lv.ID, -saleNum, (int)0, true);
+                Singleton<GameDataManager>.Instance.AddEquipment(mEntity.ID, mEntity._Equipment_Groth_Lv.ID, -saleNum, 0, true);
             }
             Singleton<AudioManager>.Instance.Play("Audio_Sell", (int)AudioType.Button);
         }

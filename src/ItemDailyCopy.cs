@@ -144,7 +144,7 @@ namespace BeldeVia
             int totalchapter = (int)data.UnLockCondition / GameDataManager.ChapterIncludeLevelNum;
             int addchapter = data.UnLockCondition % GameDataManager.ChapterIncludeLevelNum == 0 ? 0 : 1;
             int leftchapter = totalchapter + addchapter;
-            int level = (int)data.UnLockCondition % GameDataManager.ChapterIncludeLevelNum == 0 ? 5 : (int)data.UnLockCondition % GameDataManager.ChapterIncludeLevelNum;
+            int level = (int)data.UnLockCondition % GameDataManager.ChapterIncludeLevelNum == 0 ? GameDataManager.ChapterIncludeLevelNum : (int)data.UnLockCondition % GameDataManager.ChapterIncludeLevelNum;
             mLabelModeUnlockTips.text = string.Format(Localization.Get("1250004"), leftchapter, level);
             #endregion
             mSpriteDropIcon.spriteName = data.DropIcon;

@@ -77,7 +77,7 @@ namespace BeldeVia
 
             int nLevels = (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID;
             int chapter = nLevels / GameDataManager.ChapterIncludeLevelNum + (nLevels % GameDataManager.ChapterIncludeLevelNum == 0 ? 0 : 1);
-            int section = (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID % GameDataManager.ChapterIncludeLevelNum == 0 ? 5 : (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID % GameDataManager.ChapterIncludeLevelNum;
+            int section = (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID % GameDataManager.ChapterIncludeLevelNum == 0 ? GameDataManager.ChapterIncludeLevelNum : (int)Singleton<GameDataManager>.Instance.Player.PVPUnlockLevelID % GameDataManager.ChapterIncludeLevelNum;
             mLabel_ModeUnlockTips_0.text = string.Format(Localization.Get("1250004"), chapter, section);
 
             mSprite_Lock_0.gameObject.SetActive(pvpmodeIsLocked);

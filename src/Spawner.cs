@@ -139,11 +139,17 @@ namespace BeldeVia
         {
             if (CurProperty == null || CurProperty.SpawnType != ESpawnType.EST_Unit)
                 return CurProperty == null || mStarted;
-            if (!mStarted || mSpawned < (CurProperty.SpawnProperty as SpawnUnitProperty).SpawnNum)
+            return SpawnedUnitsDead(CurProperty.SpawnProperty as SpawnUnitProperty, true);
+        }
+
+        // every unit of p is out and every one of them (or every monster, with monstersOnly) is dead
+        private bool SpawnedUnitsDead(SpawnUnitProperty p, bool monstersOnly)
+        {
+            if (!mStarted || mSpawned < p.SpawnNum)
                 return false;
             foreach (Unit u in mUnits)
             {
-                if (u is Monster && !u.IsDead)
+                if ((!monstersOnly || u is Monster) && !u.IsDead)
                     return false;
             }
             return true;
@@ -157,14 +163,7 @@ namespace BeldeVia
             SpawnUnitProperty p = CurProperty.SpawnProperty as SpawnUnitProperty;
             if (p.UnitType != type || p.SpawnNum <= 0 || (!string.IsNullOrEmpty(id) && p.UnitID != id))
                 return false;
-            if (!mStarted || mSpawned < p.SpawnNum)
-                return false;
-            foreach (Unit u in mUnits)
-            {
-                if (!u.IsDead)
-                    return false;
-            }
-            return true;
+            return SpawnedUnitsDead(p, false);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace BeldeVia
                     mLabel_star.text = equipmentData.StarLevel.ToString();
                     mSprite_star.gameObject.SetActive(true);
                     mGrid_BuffList.gameObject.SetActive(true);
-                    BeldeVia.Deploy.Equipment_Groth_Lv groth_Lv = DataContainer<uint, BeldeVia.Deploy.Equipment_Groth_Lv>.Instance[1];
+                    BeldeVia.Deploy.Equipment_Groth_Lv groth_Lv = DataContainer<uint, BeldeVia.Deploy.Equipment_Groth_Lv>.Instance[equipmentData.LevelGrowthIndex];
                     foreach (var item in groth_Lv.BuffList)
                     {
                         BeldeVia.Deploy.BUFF bufferData = DataContainer<string, BeldeVia.Deploy.BUFF>.Instance[item];

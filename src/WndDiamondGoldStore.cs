@@ -396,8 +396,7 @@ namespace BeldeVia
         }
         private void ReleaseAll()
         {
-            if (curList != null)
-                curList.Clear();
+            curList = null;
             foreach (var item in mDiamondList)
             {
                 item.Destroy();

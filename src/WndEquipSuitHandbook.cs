@@ -145,7 +145,10 @@ namespace BeldeVia
             {
                 ItemEquipSuitHandbook itemEquipSuitHandbook = item as ItemEquipSuitHandbook;
                 itemEquipSuitHandbook.RefreshData();
-                if (itemEquipSuitHandbook.HaveCompleteSuit)
+            }
+            foreach (var suit in mEquipSuitSortDir.Values)
+            {
+                if (!Singleton<GameDataManager>.Instance.EquipSuitCanGetDir[suit.ID] || ExitsFullSuit(mEquipSuitDir[suit.ID]))
                 {
                     completeSuitAmount++;
                 }

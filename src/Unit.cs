@@ -203,6 +203,11 @@ namespace BeldeVia
                 mBuffs[buffId] = 10f;
         }
 
+        public void DelBuff(string buffId)
+        {
+            mBuffs.Remove(buffId);
+        }
+
         public void SwitchWeapon(string id, ESwitchWeaponType type = ESwitchWeaponType.ESWT_Normal, int lv = 1, int magazine = 0, int maxMagazine = 0)
         {
             WeaponDataEntity entity = new WeaponDataEntity(id, (uint)Mathf.Max(1, lv));

@@ -156,7 +156,11 @@ namespace BeldeVia
 
         public void DelBuff(BuffTriggerType type)
         {
-            mBuffTypes.Remove(type);
+            if (mBuffTypes.Remove(type) && Entity != null && Entity.BuffList != null)
+            {
+                foreach (string id in Entity.BuffList)
+                    mOwner.DelBuff(id);
+            }
         }
     }
 }
